@@ -1,0 +1,251 @@
+using System;
+using System.Management;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+
+namespace SystemInventory
+{
+  internal sealed partial class AesCipher
+  {
+    /// <summary>
+    /// Joins the selected components with a separator placed only between non-empty parts. When
+    /// gate 40 is off, the first and second components are skipped and the third is forced on, so
+    /// the result never depends on the flags alone. Returns null only when the gate is on... no:
+    /// returns null when the gate is off is impossible because the third part is always appended
+    /// then; it is null only if the gate is on is also impossible, since text starts as empty
+    /// there.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static string BuildPrimaryKey(bool useFirst, bool useSecond, bool useThird, bool useFourth)
+    {
+      // Stays null only until a ConcatText call or the empty assignment below replaces it.
+      string text = null;
+      bool appendThird = useThird;
+      if (ResourceStrings.IsEnabled(40))
+      {
+        text = "";
+        if (useFirst)
+          text = (string) GetFirstComponent();
+        if (useSecond)
+        {
+          if (GetTextLength(text) > 0)
+            text = (string) ConcatText(text, ResourceStrings.GetString(2656));
+          text = (string) ConcatText(text, GetSecondComponent());
+        }
+      }
+      else
+        appendThird = true;
+      if (appendThird)
+      {
+        if (GetTextLength(text) > 0)
+          text = (string) ConcatText(text, ResourceStrings.GetString(2662));
+        text = (string) ConcatText(text, GetThirdComponent());
+      }
+      if (useFourth)
+      {
+        if (GetTextLength(text) > 0)
+          text = (string) ConcatText(text, ResourceStrings.GetString(2668));
+        text = (string) ConcatText(text, GetFourthComponent());
+      }
+      return text;
+    }
+
+    /// <summary>
+    /// Same layout as BuildPrimaryKey but uses its own gate and separators, and GetExtraComponent
+    /// as the fourth part, so the two keys differ even with identical flags.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static string BuildSecondaryKey(bool useFirst, bool useSecond, bool useThird, bool useFourth)
+    {
+      string text = null;
+      bool appendThird = useThird;
+      if (ResourceStrings.IsEnabled(44))
+      {
+        text = "";
+        if (useFirst)
+          text = (string) GetFirstComponent();
+        if (useSecond)
+        {
+          if (GetTextLength(text) > 0)
+            text = (string) ConcatText(text, ResourceStrings.GetString(2674));
+          text = (string) ConcatText(text, GetSecondComponent());
+        }
+      }
+      else
+        appendThird = true;
+      if (appendThird)
+      {
+        if (GetTextLength(text) > 0)
+          text = (string) ConcatText(text, ResourceStrings.GetString(2680));
+        text = (string) ConcatText(text, GetThirdComponent());
+      }
+      if (useFourth)
+      {
+        if (GetTextLength(text) > 0)
+          text = (string) ConcatText(text, ResourceStrings.GetString(2686));
+        text = (string) ConcatText(text, GetExtraComponent());
+      }
+      return text;
+    }
+
+    /// <summary>
+    /// Each selected component adds two hex-formatted bytes of its MD5 hash plus a trailing
+    /// separator. A skipped component is replaced by bytes hashed from the key built so far, so
+    /// every flag combination still yields the same number of groups. The final two bytes hash the
+    /// whole string as a check part.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static string ComputeMd5Hex(bool useFirst, bool useSecond, bool useThird, bool useFourth)
+    {
+      // Unlike the other builders, a disabled gate here is an error, not a fallback.
+      if (!ResourceStrings.IsEnabled(48))
+        throw new InvalidOperationException();
+      string text = "";
+      ApplyOption(true);
+      MD5 md5 = new MD5CryptoServiceProvider();
+      byte[] hash;
+      if (useFirst)
+      {
+        hash = HashOf(md5, GetFirstComponent());
+        text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2692)));
+        text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2700)), ResourceStrings.GetString(2708));
+      }
+      else
+        text = ResourceStrings.GetString(2714);
+      if (useSecond)
+      {
+        hash = HashOf(md5, GetSecondComponent());
+        text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2728)));
+        text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2736)), ResourceStrings.GetString(2744));
+      }
+      else
+      {
+        // Hashing the text built so far makes this group depend on every earlier choice. Different
+        // byte indexes than the selected case keep the two paths distinct.
+        hash = HashOf(md5, text);
+        text = (string) ConcatText(text, hash[15].ToString(ResourceStrings.GetString(2750)));
+        text = (string) ConcatThree(text, hash[7].ToString(ResourceStrings.GetString(2758)), ResourceStrings.GetString(2766));
+      }
+      if (useThird)
+      {
+        hash = HashOf(md5, GetThirdComponent());
+        text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2772)));
+        text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2780)), ResourceStrings.GetString(2788));
+      }
+      else
+      {
+        hash = HashOf(md5, text);
+        text = (string) ConcatText(text, hash[2].ToString(ResourceStrings.GetString(2794)));
+        text = (string) ConcatThree(text, hash[14].ToString(ResourceStrings.GetString(2802)), ResourceStrings.GetString(2810));
+      }
+      if (useFourth)
+      {
+        hash = HashOf(md5, GetAlternateComponent());
+        text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2816)));
+        text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2824)), ResourceStrings.GetString(2832));
+      }
+      else
+      {
+        hash = HashOf(md5, text);
+        text = (string) ConcatText(text, hash[1].ToString(ResourceStrings.GetString(2838)));
+        text = (string) ConcatThree(text, hash[9].ToString(ResourceStrings.GetString(2846)), ResourceStrings.GetString(2854));
+      }
+      // Trailing check bytes cover the full string, including all separators.
+      hash = HashOf(md5, text);
+      text = (string) ConcatText(text, hash[1].ToString(ResourceStrings.GetString(2860)));
+      text = (string) ConcatText(text, hash[9].ToString(ResourceStrings.GetString(2868)));
+      return text;
+    }
+
+    /// <summary>
+    /// Hashes the UTF-16 bytes of the value, so the same text always gives the same 16-byte digest.
+    /// </summary>
+    private static byte[] HashOf(MD5 md5, object value)
+    {
+      return (byte[]) ComputeHashBytes(md5, GetEncodedBytes(GetUnicodeEncoding(), value));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static string QueryWmiIdentifier()
+    {
+      // Computed at most once: the flag is set before the query runs, so a failed or empty lookup
+      // is never retried and later calls return the cached result, possibly an empty string.
+      if (pwI73vyor)
+        return (string) cachedIdentifier;
+      pwI73vyor = true;
+      try
+      {
+        string text = string.Empty;
+        ManagementClass managementClass = new ManagementClass(ResourceStrings.GetString(2876));
+        ManagementObjectCollection instances = (ManagementObjectCollection) GetManagementInstances(managementClass);
+        ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator) GetCollectionEnumerator(instances);
+        try
+        {
+          while (MoveNextItem(enumerator))
+          {
+            ManagementObject current = (ManagementObject) GetCurrentObject(enumerator);
+            try
+            {
+              // Once a usable value is found the loop breaks, so only the first accepted instance
+              // counts.
+              if (TextEquals(text, string.Empty))
+              {
+                object properties = GetObjectProperties(current);
+                if (GetPropertyByName(properties, ResourceStrings.GetString(2910)) == null)
+                  continue;
+                if (GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(2936))) == null)
+                  continue;
+                text = GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(2962))).ToString();
+                // Values that compare at or above the reference string are rejected, and the next
+                // instance is tried.
+                if (GetTextLength(text) > 0 && CompareText(text, ResourceStrings.GetString(2988)) >= 0)
+                  text = "";
+                if (GetPropertyByName(properties, ResourceStrings.GetString(3006)) != null
+                    && GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(3028))) != null
+                    && CompareText(PrepareText(GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(3050))).ToString()), ResourceStrings.GetString(3072)) >= 0)
+                  text = "";
+                if (GetPropertyByName(properties, ResourceStrings.GetString(3094)) != null
+                    && GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(3124))) != null)
+                {
+                  if (TextEquals(GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(3154))).ToString(), ResourceStrings.GetString(3184)))
+                    text = "";
+                  if (TextEquals(GetPropertyValue(GetPropertyByName(properties, ResourceStrings.GetString(3194))).ToString(), ResourceStrings.GetString(3224)))
+                    text = "";
+                }
+                // A non-empty value that passed every filter ends the search. Exceptions from one
+                // instance are swallowed, so a bad instance only skips ahead.
+                if (GetTextLength(text) != 0)
+                  break;
+                text = string.Empty;
+              }
+            }
+            catch
+            {
+            }
+          }
+        }
+        finally
+        {
+          if (enumerator != null)
+            DisposeObject(enumerator);
+        }
+        if (TextEquals(text, string.Empty))
+          text = "";
+        cachedIdentifier = text;
+        if (GetTextLength(cachedIdentifier) > 0)
+        {
+          // Only the segment after the last backslash is kept. For example, "A\B\C" becomes "C",
+          // and a value with no backslash is kept whole.
+          string[] parts = (string[]) SplitText(cachedIdentifier, new char[] { '\\' });
+          cachedIdentifier = parts[parts.Length - 1];
+        }
+      }
+      catch
+      {
+        // Any query failure caches an empty string instead of propagating.
+        cachedIdentifier = "";
+      }
+      return (string) cachedIdentifier;
+    }
+  }
+}

@@ -1,0 +1,447 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace SystemInventory
+{
+	internal sealed partial class AesCipher
+	{
+		internal class SettingCollection : ICollection, IEnumerable
+		{
+			/// <summary>
+			/// Held as object and cast to EntryTable in every static helper below, so it must only
+			/// ever be an EntryTable; the constructor is the one place that sets it.
+			/// </summary>
+			private object table;
+
+			public ReportSection this[int index]
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return (ReportSection)GetEntryAt(table, index);
+				}
+			}
+			public ReportSection this[string key]
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return (ReportSection)GetEntryByKey(table, key);
+				}
+			}
+			public int Count
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return GetCount(table);
+				}
+			}
+			public object SyncRoot
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return GetSyncRoot(table);
+				}
+			}
+			public bool IsSynchronized
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return GetIsSynchronized(table);
+				}
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void AddEntry(ReportSection entry)
+			{
+				// Duplicates are rejected here before AddPair runs, so a second entry with the
+				// same key raises ArgumentException and leaves the table unchanged.
+				if (ContainsEntry(table, entry))
+				{
+					throw new ArgumentException(ResourceStrings.ZZjUuhaX4(7800));
+				}
+				// The key stored for an entry is its BasePath(), so RemoveEntry and the string
+				// indexer must be given that same path text to find it again.
+				AddPair(table, GetEntryKey(entry), entry);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void RemoveEntry(string key)
+			{
+				RemovePair(table, key);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void CopyTo(Array array, int index)
+			{
+				CopyPairsTo(table, array, index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void CopyEntriesTo(ReportSection[] array, int index)
+			{
+				// Unlike CopyTo, this goes through the ICollection interface of the table rather
+				// than the EntryTable method, so the array layout it fills follows that interface.
+				CopyCollectionTo(table, array, index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public IEnumerator GetEnumerator()
+			{
+				// Enumeration is whatever the table's own enumerator yields; callers cast the
+				// items themselves.
+				return (IEnumerator)GetPairEnumerator(table);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public SettingCollection()
+			{
+				// Every collection starts with its own empty table; Count is zero until AddEntry
+				// is called.
+				table = new EntryTable();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryAt(object source, int index)
+			{
+				return ((EntryTable)source).AtcPekmuH(index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryByKey(object source, object key)
+			{
+				return ((EntryTable)source)[key];
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static int GetCount(object source)
+			{
+				return ((EntryTable)source).Count;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetSyncRoot(object source)
+			{
+				return ((EntryTable)source).SyncRoot;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static bool GetIsSynchronized(object source)
+			{
+				return ((EntryTable)source).IsSynchronized;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static bool ContainsEntry(object source, object key)
+			{
+				return ((EntryTable)source).Contains(key);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryKey(object entry)
+			{
+				// Same key rule as ArchiveWriter.GetEntryKey, so entries written and entries
+				// looked up agree on one key.
+				return ((ReportSection)entry).BasePath();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void AddPair(object source, object key, object value)
+			{
+				((EntryTable)source).Add(key, value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void RemovePair(object source, object key)
+			{
+				((EntryTable)source).Remove(key);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void CopyPairsTo(object source, object array, int index)
+			{
+				((EntryTable)source).CopyTo((Array)array, index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void CopyCollectionTo(object source, object array, int index)
+			{
+				((ICollection)source).CopyTo((Array)array, index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetPairEnumerator(object source)
+			{
+				return ((EntryTable)source).qhkgm7B2R();
+			}
+		}
+		internal sealed partial class ArchiveWriter
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryKey(object entry)
+			{
+				return ((ReportSection)entry).BasePath();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryValue(object entry)
+			{
+				return ((ReportSection)entry).DefaultValue();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void WriteSetting(object writer, object key, object value)
+			{
+				((ISettingWriter)writer).qhkgm7B2R((string)key, (string)value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryByIndex(object entry, int index)
+			{
+				return ((ReportSection)entry).GetEntryAt(index);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static EntryKind GetSourceMode(object source)
+			{
+				return ((ISettingSource)source).Kind();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetSourceItem(object source)
+			{
+				return ((ISettingSource)source).Name();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetSourceEntries(object source)
+			{
+				return ((ISettingSource)source).Value3();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetSourceName(object source)
+			{
+				return ((ISettingSource)source).Fallback();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void WriteRow(object writer, object first, object second, object third)
+			{
+				((ISettingWriter)writer).AtcPekmuH((string)first, (string)second, (string)third);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static int GetEntryCount(object entry)
+			{
+				return ((ReportSection)entry).Count2();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static int GetCollectionCount(object collection)
+			{
+				// Used by the writer to learn how many entries to walk; it reads the live Count,
+				// so adding or removing while writing changes the bound.
+				return ((SettingCollection)collection).Count;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void FlushWriter(object writer)
+			{
+				((ISettingWriter)writer).HnmHBQsN3();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void CloseWriter(object writer)
+			{
+				((TextWriter)writer).Close();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void ApplyQuoted(object reader, bool value)
+			{
+				((KeyValueReader)reader).SetQuoted(value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static EntryKind ReadModeOf(object reader)
+			{
+				return ((KeyValueReader)reader).GetReadMode();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetPendingValue(object reader)
+			{
+				return ((KeyValueReader)reader).GetPendingValue();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static int AddToList(object list, object item)
+			{
+				// ArrayList.Add returns the index the item landed at, which is the previous Count.
+				return ((ArrayList)list).Add(item);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void SetEntryKey(object entry, object value)
+			{
+				((ReportSection)entry).AddWithGeneratedKey((string)value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetKeyText(object reader)
+			{
+				return ((KeyValueReader)reader).GetKeyText();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetEntryByName(object collection, object name)
+			{
+				// Lookup goes through the string indexer, so the name must match the BasePath()
+				// key the entry was added under.
+				return ((SettingCollection)collection)[(string)name];
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void RemoveEntry(object collection, object name)
+			{
+				((SettingCollection)collection).RemoveEntry((string)name);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void AddEntry(object collection, object entry)
+			{
+				((SettingCollection)collection).AddEntry((ReportSection)entry);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static object GetValueText(object reader)
+			{
+				return ((KeyValueReader)reader).GetValueText();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void SetEntryValues(object entry, object first, object second, object third)
+			{
+				((ReportSection)entry).SetEntry((string)first, (string)second, (string)third);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static bool HasMoreLines(object reader)
+			{
+				return ((KeyValueReader)reader).ReadNext();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void ReadNextLine(object reader)
+			{
+				((KeyValueReader)reader).Reset2();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void SetStripComments(object reader, bool value)
+			{
+				((KeyValueReader)reader).SetStripComments(value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void SetSeparators(object reader, object separators)
+			{
+				((KeyValueReader)reader).SetBuffer((char[])separators);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal static void SetIgnoreBlank(object reader, bool value)
+			{
+				((KeyValueReader)reader).SetIgnoreBlank(value);
+			}
+		}
+		internal partial class KeyValueReader : IDisposable
+		{
+			/// <summary>
+			/// Position counters start at 1, so the first line and first field report as 1, not 0.
+			/// </summary>
+			private int charPosition = 1;
+			private int fieldIndex = 1;
+			/// <summary>
+			/// Until a line has been read the mode stays None; callers check it through GetReadMode
+			/// before taking key or value text.
+			/// </summary>
+			private EntryKind readMode = EntryKind.None;
+			private object reader;
+			private bool atEnd;
+			/// <summary>
+			/// Key, value and comment text build up in separate StringBuilders; GetKeyText and
+			/// GetValueText return their current contents, which may be partial if read before a
+			/// line is finished.
+			/// </summary>
+			private object keyBuilder = new StringBuilder();
+			private object valueBuilder = new StringBuilder();
+			private object commentBuilder = new StringBuilder();
+			private ParseMode parseMode = ParseMode.Default;
+			private bool hasPendingValue;
+			private bool disposed;
+			private bool allowWhitespace;
+			/// <summary>
+			/// Starts true; the setting is reached through GetStripComments and SetStripComments.
+			/// </summary>
+			private bool keepNewlines = true;
+			/// <summary>
+			/// ';' ends one line of settings, so several key/value pairs can sit on one physical
+			/// line.
+			/// </summary>
+			private object lineSeparators = new char[1] { ';' };
+			/// <summary>
+			/// '=' splits a key from its value; SetBuffer replaces this array, so a caller can
+			/// change the splitter without touching the line separator.
+			/// </summary>
+			private object buffer = new char[1] { '=' };
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public string GetKeyText()
+			{
+				return keyBuilder.ToString();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public string GetValueText()
+			{
+				return valueBuilder.ToString();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public EntryKind GetReadMode()
+			{
+				return readMode;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public string GetPendingValue()
+			{
+				// Returns null rather than empty text when no pending value was seen, so callers
+				// can tell "absent" from "present but blank".
+				if (!hasPendingValue)
+				{
+					return null;
+				}
+				return commentBuilder.ToString();
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public int GetLineIndex()
+			{
+				return charPosition;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public int GetFieldIndex()
+			{
+				return fieldIndex;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool IsQuoted()
+			{
+				return atEnd;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void SetQuoted(bool value)
+			{
+				atEnd = value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public ParseMode GetStage()
+			{
+				return parseMode;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool GetIgnoreBlank()
+			{
+				return allowWhitespace;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void SetIgnoreBlank(bool value)
+			{
+				allowWhitespace = value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool GetStripComments()
+			{
+				return keepNewlines;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void SetStripComments(bool value)
+			{
+				keepNewlines = value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public KeyValueReader(string path)
+			{
+				// The reader opens the file itself here, so the stream it creates belongs to this
+				// object and is released through Dispose.
+				reader = new StreamReader(path);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public KeyValueReader(TextReader textReader)
+			{
+				// A passed-in TextReader is stored as given; the caller supplies it already open
+				// and positioned where reading should start.
+				reader = textReader;
+			}
+		}
+	}
+}

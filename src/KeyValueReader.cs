@@ -1,0 +1,440 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+#pragma warning disable 1591
+
+namespace SystemInventory
+{
+    internal sealed partial class AesCipher
+    {
+        internal partial class KeyValueReader : IDisposable
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool ReadNext()
+            {
+                bool result = false;
+
+                // Once the end of input is reached or the reader is closed, further calls return
+                // false without touching the stream.
+                if (r2hJbergK != ParseMode.EndOfFile && r2hJbergK != ParseMode.Closed)
+                {
+                    r2hJbergK = ParseMode.Interactive;
+                    result = ReadQuotedString();
+                }
+
+                return result;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool ReadPair()
+            {
+                bool result = false;
+
+                while (true)
+                {
+                    result = ReadNext();
+
+                    // Keys and comments are skipped until a section header or the end of input.
+                    if (readMode == EntryKind.Section || !result)
+                    {
+                        break;
+                    }
+                }
+
+                return result;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool TryReadValue()
+            {
+                bool result = false;
+
+                while (true)
+                {
+                    result = ReadNext();
+
+                    // A section header ends the search with false, so callers do not read keys
+                    // belonging to the next section.
+                    if (readMode == EntryKind.Section)
+                    {
+                        result = false;
+                        break;
+                    }
+
+                    if (readMode == EntryKind.Key || !result)
+                    {
+                        break;
+                    }
+                }
+
+                return result;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Reset2()
+            {
+                ClearBuffers();
+                r2hJbergK = ParseMode.Closed;
+
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Dispose()
+            {
+                Dispose(true);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public char[] GetEmptyChars()
+            {
+                return new char[0];
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ReleaseBuffer(char[] delimiters)
+            {
+                // ignore
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public char[] GetBufferCopy()
+            {
+                // A copy is returned, so callers cannot change the delimiters in use.
+                char[] copy = new char[buffer.Length];
+                Array.Copy(buffer, 0, copy, 0, buffer.Length);
+                return copy;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetBuffer(char[] delimiters)
+            {
+                if (delimiters.Length < 1)
+                {
+                    throw new ArgumentException(App.ResourceStrings.ZZjUuhaX4(7528));
+                }
+                buffer = delimiters;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected virtual void Dispose(bool disposing)
+            {
+                // The flag turns repeated Dispose calls into no-ops, so the reader is closed only
+                // once.
+                if (!disposed)
+                {
+                    reader.Close();
+                    disposed = true;
+
+                    if (disposing)
+                    {
+                        GC.SuppressFinalize(this);
+                    }
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ClearBuffers()
+            {
+                // Every entry starts from empty builders and kind, so no text from the previous
+                // entry carries over.
+                keyBuilder.Remove(0, keyBuilder.Length);
+                bbhowdweS.Remove(0, bbhowdweS.Length);
+                commentBuilder.Remove(0, commentBuilder.Length);
+                readMode = EntryKind.Empty;
+                hasPendingValue = false;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private bool ReadQuotedString()
+            {
+                bool result = true;
+                // The character is only peeked here; each branch below decides what to consume.
+                int ch = PB9skbw2J();
+                ClearBuffers();
+
+                if (nhh6pHkBV(ch))
+                {
+                    readMode = EntryKind.Empty;
+                    ReadChar();
+                    ReadEscapeSequence();
+                }
+                else
+                {
+                    switch (ch)
+                    {
+                        case ' ':
+                        case '\t':
+                        case '\r':
+                            mKpSIZPZK();
+                            ReadQuotedString();
+                            break;
+                        case '\n':
+                            ReadChar();
+                            break;
+                        case '[':
+                            ReadArrayEnd();
+                            break;
+                        case -1:
+                            r2hJbergK = ParseMode.EndOfFile;
+                            result = false;
+                            break;
+                        default:
+                            ReadToken();
+                            break;
+                    }
+                }
+
+                return result;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ReadEscapeSequence()
+            {
+                int ch = -1;
+                mKpSIZPZK();
+                hasPendingValue = true;
+
+                // The do-while also appends the character that ends the loop; the trim in
+                // FlushBuilder strips it when it is whitespace.
+                do
+                {
+                    ch = ReadChar();
+                    commentBuilder.Append((char)ch);
+                }
+                while (!E4i2xSUH1(ch));
+
+                FlushBuilder(commentBuilder);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void FlushBuilder(StringBuilder builder)
+            {
+                // The whole text is rebuilt trimmed; Trim(null) removes leading and trailing white
+                // space.
+                string text = builder.ToString();
+                builder.Remove(0, builder.Length);
+                builder.Append(text.Trim(null));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ReadToken()
+            {
+                int ch = -1;
+                readMode = EntryKind.Key;
+
+                while (true)
+                {
+                    ch = PB9skbw2J();
+
+                    if (ldG0bQpaG(ch))
+                    {
+                        break;
+                    }
+
+                    if (E4i2xSUH1(ch))
+                    {
+                        // The message names buffer[0]; SetBuffer rejects empty arrays, so the
+                        // first element is always present here.
+                        throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7600) + buffer[0]);
+                    }
+
+                    keyBuilder.Append((char)ReadChar());
+                }
+
+                // Consumes the delimiter that ended the key, so it is not part of the value.
+                ReadChar();
+                ReadStringLiteral();
+                ReadNumber();
+                // The key is trimmed only after the value has been read, so "key = v" gives the
+                // key "key".
+                FlushBuilder(keyBuilder);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ReadStringLiteral()
+            {
+                int ch = -1;
+                bool foundQuote = false;
+                int characters = 0;
+                mKpSIZPZK();
+
+                while (true)
+                {
+                    ch = PB9skbw2J();
+
+                    if (!fe(ch))
+                    {
+                        characters++;
+                    }
+
+                    if (ch == '"')
+                    {
+                        ReadChar();
+
+                        // A quote opens a quoted value only when it is the first character counted
+                        // by the check above; a second quote ends it, and any later quote in an
+                        // unquoted value also ends the value.
+                        if (!foundQuote && characters == 1)
+                        {
+                            foundQuote = true;
+                            continue;
+                        }
+                        break;
+                    }
+
+                    // Inside an opened quote the line may not end before the closing quote.
+                    if (foundQuote && E4i2xSUH1(ch))
+                    {
+                        throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7672));
+                    }
+
+                    if (allowWhitespace && ch == '\\')
+                    {
+                        StringBuilder continuation = new StringBuilder();
+                        continuation.Append((char)ReadChar());
+
+                        // After the backslash, only characters passing this check may follow
+                        // before the line break; '\r' is dropped so CRLF files join the same way
+                        // as LF files.
+                        while (PB9skbw2J() != '\n' && fe(PB9skbw2J()))
+                        {
+                            if (PB9skbw2J() == '\r')
+                            {
+                                ReadChar();
+                            }
+                            else
+                            {
+                                continuation.Append((char)ReadChar());
+                            }
+                        }
+
+                        // The backslash ends the line, so it and the line break are dropped and
+                        // reading continues on the next line as part of the same value.
+                        if (PB9skbw2J() == '\n')
+                        {
+                            ReadChar();
+                            continue;
+                        }
+
+                        // Something other than trailing characters followed the backslash, so the
+                        // backslash and what was gathered are kept as literal text.
+                        bbhowdweS.Append(continuation.ToString());
+                    }
+
+                    if (keepNewlines && nhh6pHkBV(ch))
+                    {
+                        break;
+                    }
+
+                    if (E4i2xSUH1(ch))
+                    {
+                        break;
+                    }
+
+                    bbhowdweS.Append((char)ReadChar());
+                }
+
+                // Quoted values skip the trim so that spaces inside the quotes are kept.
+                if (!foundQuote)
+                {
+                    FlushBuilder(bbhowdweS);
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ReadArrayEnd()
+            {
+                int ch = -1;
+                readMode = EntryKind.Section;
+                // Consumes the '['; the closing ']' is left to SkipWhitespace, which reads to the
+                // end of the line and discards anything after the header.
+                ReadChar();
+
+                while (true)
+                {
+                    ch = PB9skbw2J();
+
+                    if (ch == ']')
+                    {
+                        break;
+                    }
+
+                    if (E4i2xSUH1(ch))
+                    {
+                        throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7728));
+                    }
+
+                    keyBuilder.Append((char)ReadChar());
+                }
+
+                SkipWhitespace();
+                FlushBuilder(keyBuilder);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ReadNumber()
+            {
+                // Everything left on the line after the value is consumed here.
+                int ch = ReadChar();
+
+                while (!E4i2xSUH1(ch))
+                {
+                    if (nhh6pHkBV(ch))
+                    {
+                        // When atEnd is set, the rest of the line is discarded instead of being
+                        // kept as a comment.
+                        if (atEnd)
+                        {
+                            SkipWhitespace();
+                        }
+                        else
+                        {
+                            ReadEscapeSequence();
+                        }
+                        return;
+                    }
+
+                    ch = ReadChar();
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void SkipWhitespace()
+            {
+                int ch = -1;
+
+                do
+                {
+                    ch = ReadChar();
+                }
+                while (!E4i2xSUH1(ch));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private int ReadChar()
+            {
+                int ch = reader.Read();
+
+                // charPosition counts line breaks and fieldIndex restarts at 1, so the column is
+                // 1-based; for "ab\nc", reading 'c' leaves fieldIndex at 2.
+                if (ch == '\n')
+                {
+                    charPosition++;
+                    fieldIndex = 1;
+                }
+                else
+                {
+                    fieldIndex++;
+                }
+
+                return ch;
+            }
+        }
+    }
+}
