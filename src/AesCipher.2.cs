@@ -2,6 +2,8 @@ using System;
 using System.Management;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
+using System.Text;
+using App;
 
 namespace SystemInventory
 {
@@ -25,12 +27,12 @@ namespace SystemInventory
       {
         text = "";
         if (useFirst)
-          text = (string) GetFirstComponent();
+          text = (string) ReadProcessorId();
         if (useSecond)
         {
           if (GetTextLength(text) > 0)
             text = (string) ConcatText(text, ResourceStrings.GetString(2656));
-          text = (string) ConcatText(text, GetSecondComponent());
+          text = (string) ConcatText(text, ReadBoardSerial());
         }
       }
       else
@@ -39,13 +41,13 @@ namespace SystemInventory
       {
         if (GetTextLength(text) > 0)
           text = (string) ConcatText(text, ResourceStrings.GetString(2662));
-        text = (string) ConcatText(text, GetThirdComponent());
+        text = (string) ConcatText(text, ReadBiosSerial());
       }
       if (useFourth)
       {
         if (GetTextLength(text) > 0)
           text = (string) ConcatText(text, ResourceStrings.GetString(2668));
-        text = (string) ConcatText(text, GetFourthComponent());
+        text = (string) ConcatText(text, ReadMachineGuid());
       }
       return text;
     }
@@ -63,12 +65,12 @@ namespace SystemInventory
       {
         text = "";
         if (useFirst)
-          text = (string) GetFirstComponent();
+          text = (string) ReadProcessorId();
         if (useSecond)
         {
           if (GetTextLength(text) > 0)
             text = (string) ConcatText(text, ResourceStrings.GetString(2674));
-          text = (string) ConcatText(text, GetSecondComponent());
+          text = (string) ConcatText(text, ReadBoardSerial());
         }
       }
       else
@@ -77,13 +79,13 @@ namespace SystemInventory
       {
         if (GetTextLength(text) > 0)
           text = (string) ConcatText(text, ResourceStrings.GetString(2680));
-        text = (string) ConcatText(text, GetThirdComponent());
+        text = (string) ConcatText(text, ReadBiosSerial());
       }
       if (useFourth)
       {
         if (GetTextLength(text) > 0)
           text = (string) ConcatText(text, ResourceStrings.GetString(2686));
-        text = (string) ConcatText(text, GetExtraComponent());
+        text = (string) ConcatText(text, QueryWmiIdentifier());
       }
       return text;
     }
@@ -101,12 +103,11 @@ namespace SystemInventory
       if (!ResourceStrings.IsEnabled(48))
         throw new InvalidOperationException();
       string text = "";
-      ApplyOption(true);
       MD5 md5 = new MD5CryptoServiceProvider();
       byte[] hash;
       if (useFirst)
       {
-        hash = HashOf(md5, GetFirstComponent());
+        hash = HashOf(md5, ReadProcessorId());
         text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2692)));
         text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2700)), ResourceStrings.GetString(2708));
       }
@@ -114,7 +115,7 @@ namespace SystemInventory
         text = ResourceStrings.GetString(2714);
       if (useSecond)
       {
-        hash = HashOf(md5, GetSecondComponent());
+        hash = HashOf(md5, ReadBoardSerial());
         text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2728)));
         text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2736)), ResourceStrings.GetString(2744));
       }
@@ -128,7 +129,7 @@ namespace SystemInventory
       }
       if (useThird)
       {
-        hash = HashOf(md5, GetThirdComponent());
+        hash = HashOf(md5, ReadBiosSerial());
         text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2772)));
         text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2780)), ResourceStrings.GetString(2788));
       }
@@ -140,7 +141,7 @@ namespace SystemInventory
       }
       if (useFourth)
       {
-        hash = HashOf(md5, GetAlternateComponent());
+        hash = HashOf(md5, BuildFingerprint());
         text = (string) ConcatText(text, hash[3].ToString(ResourceStrings.GetString(2816)));
         text = (string) ConcatThree(text, hash[11].ToString(ResourceStrings.GetString(2824)), ResourceStrings.GetString(2832));
       }
@@ -246,6 +247,118 @@ namespace SystemInventory
         cachedIdentifier = "";
       }
       return (string) cachedIdentifier;
+    }
+
+    private static bool pwI73vyor;
+
+    private static object cachedIdentifier = "";
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static int GetTextLength(object A_0)
+    {
+      return ((string) A_0).Length;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object ConcatText(object A_0, object A_1)
+    {
+      return string.Concat((string) A_0, (string) A_1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object ConcatThree(object A_0, object A_1, object A_2)
+    {
+      return string.Concat((string) A_0, (string) A_1, (string) A_2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object ComputeHashBytes(object A_0, object A_1)
+    {
+      return ((HashAlgorithm) A_0).ComputeHash((byte[]) A_1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetEncodedBytes(object A_0, object A_1)
+    {
+      return ((Encoding) A_0).GetBytes((string) A_1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetUnicodeEncoding()
+    {
+      return Encoding.Unicode;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetManagementInstances(object A_0)
+    {
+      return ((ManagementClass) A_0).GetInstances();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetCollectionEnumerator(object A_0)
+    {
+      return ((ManagementObjectCollection) A_0).GetEnumerator();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static bool MoveNextItem(object A_0)
+    {
+      return ((ManagementObjectCollection.ManagementObjectEnumerator) A_0).MoveNext();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetCurrentObject(object A_0)
+    {
+      return ((ManagementObjectCollection.ManagementObjectEnumerator) A_0).Current;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static bool TextEquals(object A_0, object A_1)
+    {
+      return (string) A_0 == (string) A_1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetObjectProperties(object A_0)
+    {
+      return ((ManagementBaseObject) A_0).Properties;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetPropertyByName(object A_0, object A_1)
+    {
+      return ((PropertyDataCollection) A_0)[(string) A_1];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object GetPropertyValue(object A_0)
+    {
+      return ((PropertyData) A_0).Value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static int CompareText(object A_0, object A_1)
+    {
+      return string.Compare((string) A_0, (string) A_1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object PrepareText(object A_0)
+    {
+      return ((string) A_0).Trim();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static void DisposeObject(object A_0)
+    {
+      ((IDisposable) A_0).Dispose();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal static object SplitText(object A_0, object A_1)
+    {
+      return ((string) A_0).Split((char[]) A_1);
     }
   }
 }

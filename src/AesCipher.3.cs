@@ -306,7 +306,7 @@ namespace SystemInventory
 				{
 					// If either component throws, the cache keeps its previous value and is still
 					// marked ready, so the failure is not retried.
-					encoderCache = GetPrimaryComponent() + App.ResourceStrings.GetString(4032) + GetSecondaryComponent();
+					encoderCache = ReadFirstDeviceKey() + App.ResourceStrings.GetString(4032) + ReadFallbackId();
 				}
 				catch { }
 				encoderCacheReady = true;
@@ -327,11 +327,11 @@ namespace SystemInventory
 					// order or the separators changes every fingerprint already bound to a
 					// licence.
 					string[] combine = new string[5];
-					combine[0] = GetPrimaryComponent();
+					combine[0] = ReadFirstDeviceKey();
 					combine[1] = App.ResourceStrings.GetString(4038);
-					combine[2] = GetSecondaryComponent();
+					combine[2] = ReadFallbackId();
 					combine[3] = App.ResourceStrings.GetString(4044);
-					combine[4] = GetTertiaryComponent();
+					combine[4] = ReadSystemUuid();
 					decoderCache = string.Concat(combine);
 				}
 				catch { }
@@ -353,6 +353,53 @@ namespace SystemInventory
 				fallbackIdResolved = true;
 			}
 			return 		fallbackIdValue;
+		}
+
+		private static bool diskSerialResolved;
+		private static string diskSerialValue = "";
+		private static bool biosSerialResolved;
+		private static string biosSerialValue = "";
+		private static bool boardSerialResolved;
+		private static string boardSerialValue = "";
+		private static bool fallbackIdResolved;
+		private static string fallbackIdValue = "";
+		private static bool flagValue3;
+		private static string ivCache = "";
+		private static bool flagValue4;
+		private static string processorIdValue = "";
+		private static bool bufferCacheReady;
+		private static string bufferCache = "";
+		private static bool encoderCacheReady;
+		private static string encoderCache = "";
+		private static bool decoderCacheReady;
+		private static string decoderCache = "";
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static string QuerySystemUuid()
+		{
+			string s = string.Empty;
+			foreach(mo MO in new ml("Win32_ComputerSystemProduct").GetInstances())
+				s = MO["UUID"].ToString();
+			return s;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static string QueryBoardSerialDirect()
+		{
+			string path = "/sys/class/dmi/id/board_serial";
+			return System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path).Trim() : "";
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static string QueryFallbackId()
+		{
+			return Environment.MachineName;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static string NormalizeSerial(string s)
+		{
+			return s.Trim();
 		}
 	}
 }

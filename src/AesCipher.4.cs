@@ -1,6 +1,7 @@
 namespace SystemInventory
 {
     using System;
+    using System.Numerics;
     using System.Runtime.CompilerServices;
     using System.Security.Cryptography;
 
@@ -449,6 +450,204 @@ namespace SystemInventory
             protected override void Dispose(bool disposing)
             {
                 pendingKey = bufferOne = bufferTwo = bufferThree = bufferFour = bufferFive = bufferSix = bufferSeven = null;
+            }
+
+            private int keyByteLength;
+            private PaddedBlock pendingKey, bufferOne, bufferTwo, bufferThree, bufferFour, bufferFive, bufferSix, bufferSeven;
+
+            // The DER DigestInfo prefix shared by MD2, MD4 and MD5; SignDigest writes the mode at offset 13.
+            private static object signaturePrefix = new byte[] { 0x30, 0x20, 0x30, 0x0c, 0x06, 0x08, 0x2a, 0x86, 0x48, 0x86, 0xf7, 0x0d, 0x02, 0x00, 0x05, 0x00, 0x04, 0x10 };
+            private static object encryptionPrefix = new byte[] { 0x30, 0x21, 0x30, 0x09, 0x06, 0x05, 0x2b, 0x0e, 0x03, 0x02, 0x1a, 0x05, 0x00, 0x04, 0x14 };
+
+            internal enum PaddingMode
+            {
+                None,
+                Md2 = 2,
+                Md4 = 4,
+                Md5 = 5,
+                Sha1
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public override void ImportParameters(RSAParameters parameters)
+            {
+                keyByteLength = parameters.Modulus.Length;
+                pendingKey = new PaddedBlock(parameters.Modulus);
+                bufferOne = new PaddedBlock(parameters.Exponent);
+                bufferTwo = parameters.P == null ? null : new PaddedBlock(parameters.P);
+                bufferThree = parameters.Q == null ? null : new PaddedBlock(parameters.Q);
+                bufferFour = parameters.DP == null ? null : new PaddedBlock(parameters.DP);
+                bufferFive = parameters.DQ == null ? null : new PaddedBlock(parameters.DQ);
+                bufferSix = parameters.InverseQ == null ? null : new PaddedBlock(parameters.InverseQ);
+                bufferSeven = parameters.D == null ? null : new PaddedBlock(parameters.D);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public override RSAParameters ExportParameters(bool includePrivateParameters)
+            {
+                RSAParameters parameters = new RSAParameters();
+                parameters.Modulus = LhMuJVLyW((byte[])dk(pendingKey), keyByteLength);
+                parameters.Exponent = (byte[])dk(bufferOne);
+                if (includePrivateParameters)
+                {
+                    if (bufferSeven == null)
+                    {
+                        throw new CryptographicException();
+                    }
+                    int half = keyByteLength / 2;
+                    parameters.D = LhMuJVLyW((byte[])dk(bufferSeven), keyByteLength);
+                    parameters.P = LhMuJVLyW((byte[])dk(bufferTwo), half);
+                    parameters.Q = LhMuJVLyW((byte[])dk(bufferThree), half);
+                    parameters.DP = LhMuJVLyW((byte[])dk(bufferFour), half);
+                    parameters.DQ = LhMuJVLyW((byte[])dk(bufferFive), half);
+                    parameters.InverseQ = LhMuJVLyW((byte[])dk(bufferSix), half);
+                }
+                return parameters;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private byte[] rwhH6rIYb(byte[] data)
+            {
+                return LhMuJVLyW((byte[])dk(fbWkxEFgsVllYxhxsg1(new PaddedBlock(data), bufferOne, pendingKey)), keyByteLength);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static byte[] LhMuJVLyW(byte[] data, int length)
+            {
+                if (data.Length >= length)
+                {
+                    return data;
+                }
+                byte[] padded = new byte[length];
+                Array.Copy(data, 0, padded, length - data.Length, data.Length);
+                return padded;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static PaddingMode aP8gPsZ2q(object algorithm)
+            {
+                if (algorithm is MD5)
+                {
+                    return PaddingMode.Md5;
+                }
+                if (algorithm is SHA1)
+                {
+                    return PaddingMode.Sha1;
+                }
+                throw new ArgumentException();
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static bool RNCOiMCoN(object first, int firstIndex, object second, int secondIndex, int count)
+            {
+                return ((byte[])first).AsSpan(firstIndex, count).SequenceEqual(((byte[])second).AsSpan(secondIndex, count));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static bool g0HVHkAJ8r9ZeZZ2kaU(object a, object b)
+            {
+                return ReferenceEquals(a, b);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static bool kerbmYAzirDPjuG1mu5(object a, object b)
+            {
+                return ((PaddedBlock)a).Value >= ((PaddedBlock)b).Value;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object fbWkxEFgsVllYxhxsg1(object value, object exponent, object modulus)
+            {
+                return new PaddedBlock(BigInteger.ModPow(((PaddedBlock)value).Value, ((PaddedBlock)exponent).Value, ((PaddedBlock)modulus).Value));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object dk(object value)
+            {
+                return ((PaddedBlock)value).Value.ToByteArray(true, true);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object aLDUsGFeBOAhiUfJqUf(object a, object b)
+            {
+                return new PaddedBlock(((PaddedBlock)a).Value * ((PaddedBlock)b).Value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static bool aHyMN3Fyx8tSvmwbPsc(object a, object b)
+            {
+                return ((PaddedBlock)a).Value != ((PaddedBlock)b).Value;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object Y0MnmVFA5DoCDAKsh0I(object a, object b)
+            {
+                return new PaddedBlock(((PaddedBlock)a).Value - ((PaddedBlock)b).Value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object TTeKYZF0VnW2UjbLR1f(int value)
+            {
+                return new PaddedBlock(new BigInteger(value));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object aCRFxCFFWcAawnipqVk(object a, object b)
+            {
+                return new PaddedBlock(BigInteger.GreatestCommonDivisor(((PaddedBlock)a).Value, ((PaddedBlock)b).Value));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static bool HMHMXNF7HEjkxHjUVl0(object a, uint b)
+            {
+                return ((PaddedBlock)a).Value != b;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static void EyOhBRFiJhwBKIkwDko(object random, object buffer)
+            {
+                ((RandomNumberGenerator)random).GetBytes((byte[])buffer);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static void RpyYpEFTGRlXA8MT4ZW(object source, int sourceIndex, object destination, int destinationIndex, int length)
+            {
+                Array.Copy((Array)source, sourceIndex, (Array)destination, destinationIndex, length);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static int Gp9F15F9vGH9VbnYcKW(object a, object b, bool ignoreCase)
+            {
+                return string.Compare((string)a, (string)b, ignoreCase);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object dl(object text)
+            {
+                return (string)text;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object Cnki6SFQQROO1w2tKiy(object algorithm, object data)
+            {
+                return ((HashAlgorithm)algorithm).ComputeHash((byte[])data);
+            }
+        }
+
+        /// <summary>
+        /// The number KeyDeriver computes with; the bytes are read as an unsigned big-endian value.
+        /// </summary>
+        internal class PaddedBlock
+        {
+            internal BigInteger Value;
+
+            internal PaddedBlock(byte[] data) : this(new BigInteger(data, true, true))
+            {
+            }
+
+            internal PaddedBlock(BigInteger value)
+            {
+                Value = value;
             }
         }
     }

@@ -4,6 +4,19 @@ namespace SystemInventory
 	{
 		internal sealed partial class Encoder
 		{
+			internal object KeyMaterial;
+
+			internal object Seed;
+
+			internal bool Initialized;
+
+			internal object Generator;
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public Encoder() : this(new AesCipher.KeyDeriver())
+			{
+			}
+
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			internal void LoadFromFile(string path)
 			{
@@ -221,7 +234,6 @@ namespace SystemInventory
 				InitializeRuntime();
 				KeyMaterial = new byte[0];
 				Seed = "";
-				InitializeBase(this);
 				try
 				{
 					if (deriver == null)
@@ -458,9 +470,97 @@ namespace SystemInventory
 			}
 		}
 
-		internal sealed partial class KeyTable
+		internal sealed partial class ReportSection
 		{
 			private object entries;
+
+			private string name;
+
+			private string comment;
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public ReportSection(string name, string comment)
+			{
+				this.name = name;
+				this.comment = comment;
+				entries = new EntryTable();
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public string BasePath()
+			{
+				return name;
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public string DefaultValue()
+			{
+				return comment;
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public object GetEntryAt(int index)
+			{
+				return ((EntryTable)entries).ValueAt(index);
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public int Count2()
+			{
+				return ((EntryTable)entries).Count;
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public void SetEntry(string key, string value, string comment)
+			{
+				((EntryTable)entries)[key] = new SettingEntry(key, value, comment);
+			}
+
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			public void AddWithGeneratedKey(string comment)
+			{
+				// A new object is a key no setting can have, so the comment never replaces one.
+				((EntryTable)entries).Add(new object(), new SettingEntry(null, null, comment));
+			}
+		}
+
+		/// <summary>
+		/// One line of a ReportSection: a key with its value and comment, or a comment alone.
+		/// </summary>
+		internal sealed class SettingEntry : ISettingSource
+		{
+			private string name;
+
+			private string value;
+
+			private string comment;
+
+			internal SettingEntry(string name, string value, string comment)
+			{
+				this.name = name;
+				this.value = value;
+				this.comment = comment;
+			}
+
+			public EntryKind Kind()
+			{
+				return name == null ? EntryKind.Empty : EntryKind.Key;
+			}
+
+			public string Name()
+			{
+				return name;
+			}
+
+			public string Value3()
+			{
+				return value;
+			}
+
+			public string Fallback()
+			{
+				return comment;
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
+using App;
 
 namespace SystemInventory
 {
@@ -103,7 +104,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryAt(object source, int index)
 			{
-				return ((EntryTable)source).AtcPekmuH(index);
+				return ((EntryTable)source).ValueAt(index);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryByKey(object source, object key)
@@ -160,7 +161,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetPairEnumerator(object source)
 			{
-				return ((EntryTable)source).qhkgm7B2R();
+				return ((EntryTable)source).GetEnumerator2();
 			}
 		}
 		internal sealed partial class ArchiveWriter
@@ -316,6 +317,33 @@ namespace SystemInventory
 				((KeyValueReader)reader).SetIgnoreBlank(value);
 			}
 		}
+		internal enum EntryKind
+		{
+			None,
+			Empty,
+			Key,
+			Section
+		}
+		internal enum ParseMode
+		{
+			Default,
+			Interactive,
+			EndOfFile,
+			Closed
+		}
+		internal interface ISettingSource
+		{
+			EntryKind Kind();
+			string Name();
+			string Value3();
+			string Fallback();
+		}
+		internal interface ISettingWriter
+		{
+			void qhkgm7B2R(string key, string value);
+			void AtcPekmuH(string key, string value, string comment);
+			void HnmHBQsN3();
+		}
 		internal partial class KeyValueReader : IDisposable
 		{
 			/// <summary>
@@ -328,16 +356,16 @@ namespace SystemInventory
 			/// before taking key or value text.
 			/// </summary>
 			private EntryKind readMode = EntryKind.None;
-			private object reader;
+			private TextReader reader;
 			private bool atEnd;
 			/// <summary>
 			/// Key, value and comment text build up in separate StringBuilders; GetKeyText and
 			/// GetValueText return their current contents, which may be partial if read before a
 			/// line is finished.
 			/// </summary>
-			private object keyBuilder = new StringBuilder();
-			private object valueBuilder = new StringBuilder();
-			private object commentBuilder = new StringBuilder();
+			private StringBuilder keyBuilder = new StringBuilder();
+			private StringBuilder valueBuilder = new StringBuilder();
+			private StringBuilder commentBuilder = new StringBuilder();
 			private ParseMode parseMode = ParseMode.Default;
 			private bool hasPendingValue;
 			private bool disposed;
@@ -350,12 +378,12 @@ namespace SystemInventory
 			/// ';' ends one line of settings, so several key/value pairs can sit on one physical
 			/// line.
 			/// </summary>
-			private object lineSeparators = new char[1] { ';' };
+			private char[] lineSeparators = new char[1] { ';' };
 			/// <summary>
 			/// '=' splits a key from its value; SetBuffer replaces this array, so a caller can
 			/// change the splitter without touching the line separator.
 			/// </summary>
-			private object buffer = new char[1] { '=' };
+			private char[] buffer = new char[1] { '=' };
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string GetKeyText()

@@ -4,6 +4,8 @@ namespace SystemInventory
     {
         internal sealed partial class JsonParseException : System.SystemException
         {
+            private object location;
+            private string details;
             public JsonParseException() : base()
             {
                 // Every constructor calls Initialize before doing anything else.
@@ -19,6 +21,12 @@ namespace SystemInventory
                 Initialize();
                 // Only this constructor and the parameterless one set details; the (message,
                 // innerException) and serialization constructors leave it unset.
+                this.details = message;
+            }
+            public JsonParseException(object reader, string message) : base(message)
+            {
+                Initialize();
+                this.location = reader;
                 this.details = message;
             }
             protected JsonParseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
@@ -333,6 +341,10 @@ namespace SystemInventory
                 RunTrace();
                 this.table = new System.Collections.Hashtable();
                 this.order = new System.Collections.ArrayList();
+            }
+            internal static void RunTrace()
+            {
+                Internals.Bootstrap.JXZirwAzf380D();
             }
         }
     }

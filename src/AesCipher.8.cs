@@ -256,6 +256,31 @@ namespace SystemInventory
                 // GetHandle is called a second time rather than reusing the value from the check.
                 FreeHandle(GetHandle(Context2));
             }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static DateTime GetNow()
+            {
+                return DateTime.Now;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static Color GetDefaultBackColor()
+            {
+                return SystemColors.Control;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static Color ColorFromRgb(int r, int g, int b)
+            {
+                return Color.FromArgb(r, g, b);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static object GetHandle(object encoder)
+            {
+                return ((AesCipher.Encoder)encoder).Deriver;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal static void FreeHandle(object handle)
+            {
+                ((IDisposable)handle).Dispose();
+            }
         }
     }
 }

@@ -8,6 +8,12 @@ namespace SystemInventory
 {
     internal sealed partial class AesCipher
     {
+        // The key and IV texts are the caller's, one character a byte.
+        internal object primaryIv;
+        internal object secondaryIv;
+        internal object keyText;
+        internal object auxText;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] EncryptOrDecrypt(MemoryStream input, byte[] key, bool useSecondaryIv)
         {

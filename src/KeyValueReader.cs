@@ -18,9 +18,9 @@ namespace SystemInventory
 
                 // Once the end of input is reached or the reader is closed, further calls return
                 // false without touching the stream.
-                if (r2hJbergK != ParseMode.EndOfFile && r2hJbergK != ParseMode.Closed)
+                if (parseMode != ParseMode.EndOfFile && parseMode != ParseMode.Closed)
                 {
-                    r2hJbergK = ParseMode.Interactive;
+                    parseMode = ParseMode.Interactive;
                     result = ReadQuotedString();
                 }
 
@@ -76,7 +76,7 @@ namespace SystemInventory
             public void Reset2()
             {
                 ClearBuffers();
-                r2hJbergK = ParseMode.Closed;
+                parseMode = ParseMode.Closed;
 
                 if (reader != null)
                 {
@@ -144,7 +144,7 @@ namespace SystemInventory
                 // Every entry starts from empty builders and kind, so no text from the previous
                 // entry carries over.
                 keyBuilder.Remove(0, keyBuilder.Length);
-                bbhowdweS.Remove(0, bbhowdweS.Length);
+                valueBuilder.Remove(0, valueBuilder.Length);
                 commentBuilder.Remove(0, commentBuilder.Length);
                 readMode = EntryKind.Empty;
                 hasPendingValue = false;
@@ -181,7 +181,7 @@ namespace SystemInventory
                             ReadArrayEnd();
                             break;
                         case -1:
-                            r2hJbergK = ParseMode.EndOfFile;
+                            parseMode = ParseMode.EndOfFile;
                             result = false;
                             break;
                         default:
@@ -324,7 +324,7 @@ namespace SystemInventory
 
                         // Something other than trailing characters followed the backslash, so the
                         // backslash and what was gathered are kept as literal text.
-                        bbhowdweS.Append(continuation.ToString());
+                        valueBuilder.Append(continuation.ToString());
                     }
 
                     if (keepNewlines && nhh6pHkBV(ch))
@@ -337,13 +337,13 @@ namespace SystemInventory
                         break;
                     }
 
-                    bbhowdweS.Append((char)ReadChar());
+                    valueBuilder.Append((char)ReadChar());
                 }
 
                 // Quoted values skip the trim so that spaces inside the quotes are kept.
                 if (!foundQuote)
                 {
-                    FlushBuilder(bbhowdweS);
+                    FlushBuilder(valueBuilder);
                 }
             }
 
@@ -434,6 +434,46 @@ namespace SystemInventory
                 }
 
                 return ch;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private int PB9skbw2J()
+            {
+                return reader.Peek();
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private bool E4i2xSUH1(int ch)
+            {
+                return ch == '\n' || ch == -1;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private bool fe(int ch)
+            {
+                return char.IsWhiteSpace((char)ch);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void mKpSIZPZK()
+            {
+                // Stops before the line break, so the caller still sees the end of the line.
+                while (PB9skbw2J() != '\n' && fe(PB9skbw2J()))
+                {
+                    ReadChar();
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private bool ldG0bQpaG(int ch)
+            {
+                return Array.IndexOf(buffer, (char)ch) >= 0;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private bool nhh6pHkBV(int ch)
+            {
+                return Array.IndexOf(lineSeparators, (char)ch) >= 0;
             }
         }
     }

@@ -230,7 +230,6 @@ namespace FileLoader
 			// The private constructor keeps other code from creating instances. All state is
 			// static.
 			Prepare();
-			XxCv0CNiKAhGZlNog2O(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

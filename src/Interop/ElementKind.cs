@@ -1,0 +1,7 @@
+namespace Interop
+{
+	internal enum ElementKind
+	{
+		None
+	}
+}
