@@ -101,6 +101,7 @@ namespace SystemInventory
                 filler = new byte[fillLength];
                 random = new RNGCryptoServiceProvider();
                 EyOhBRFiJhwBKIkwDko(random, filler);
+                random.Dispose();
                 // Filler bytes must be non-zero, or Unpad would take the first zero as the
                 // separator.
                 for (index = 0; index < fillLength; index++)

@@ -62,7 +62,7 @@ namespace SystemInventory
 			{
 				// Duplicates are rejected here before AddPair runs, so a second entry with the
 				// same key raises ArgumentException and leaves the table unchanged.
-				if (ContainsEntry(table, entry))
+				if (ContainsEntry(table, GetEntryKey(entry)))
 				{
 					throw new ArgumentException(ResourceStrings.ZZjUuhaX4(7800));
 				}

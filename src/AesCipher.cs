@@ -51,7 +51,7 @@ namespace SystemInventory
             }
             catch
             {
-                return new byte[1];
+                return null;
             }
         }
 
@@ -90,7 +90,7 @@ namespace SystemInventory
             }
             catch
             {
-                return new byte[1];
+                return null;
             }
         }
 
@@ -130,7 +130,7 @@ namespace SystemInventory
             }
             catch
             {
-                return new byte[1];
+                return null;
             }
         }
 

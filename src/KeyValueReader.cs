@@ -200,12 +200,15 @@ namespace SystemInventory
                 mKpSIZPZK();
                 hasPendingValue = true;
 
-                // The do-while also appends the character that ends the loop; the trim in
-                // FlushBuilder strips it when it is whitespace.
+                // The do-while also appends the line break that ends the loop, but not the end of
+                // input; the trim in FlushBuilder strips the line break.
                 do
                 {
                     ch = ReadChar();
-                    commentBuilder.Append((char)ch);
+                    if (ch != -1)
+                    {
+                        commentBuilder.Append((char)ch);
+                    }
                 }
                 while (!E4i2xSUH1(ch));
 
@@ -325,6 +328,12 @@ namespace SystemInventory
                         // Something other than trailing characters followed the backslash, so the
                         // backslash and what was gathered are kept as literal text.
                         valueBuilder.Append(continuation.ToString());
+
+                        // At the end of input nothing is left to append after the kept text.
+                        if (PB9skbw2J() == -1)
+                        {
+                            break;
+                        }
                     }
 
                     if (keepNewlines && nhh6pHkBV(ch))

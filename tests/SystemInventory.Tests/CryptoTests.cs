@@ -36,9 +36,9 @@ namespace SystemInventory.Tests
 				Assert.Equal(Data, cipher.TransformStream(new MemoryStream(aes.EncryptCbc(Data, secondaryIv)), true).ToArray());
 			}
 			byte[] wrongKey = new byte[5];
-			Assert.Equal(new byte[1], cipher.EncryptBytes(Data, wrongKey));
-			Assert.Equal(new byte[1], cipher.DecryptToBytes(new MemoryStream(new byte[16]), wrongKey));
-			Assert.Equal(new byte[1], cipher.EncryptOrDecrypt(new MemoryStream(new byte[16]), wrongKey, false));
+			Assert.Null(cipher.EncryptBytes(Data, wrongKey));
+			Assert.Null(cipher.DecryptToBytes(new MemoryStream(new byte[16]), wrongKey));
+			Assert.Null(cipher.EncryptOrDecrypt(new MemoryStream(new byte[16]), wrongKey, false));
 			cipher.keyText = "short";
 			Assert.Null(cipher.TransformStream(new MemoryStream(new byte[16]), false));
 		}
