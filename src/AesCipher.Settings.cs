@@ -349,7 +349,7 @@ namespace SystemInventory
 			/// <summary>
 			/// Position counters start at 1, so the first line and first field report as 1, not 0.
 			/// </summary>
-			private int charPosition = 1;
+			private int lineIndex = 1;
 			private int fieldIndex = 1;
 			/// <summary>
 			/// Until a line has been read the mode stays None; callers check it through GetReadMode
@@ -357,7 +357,7 @@ namespace SystemInventory
 			/// </summary>
 			private EntryKind readMode = EntryKind.None;
 			private TextReader reader;
-			private bool atEnd;
+			private bool discardComments;
 			/// <summary>
 			/// Key, value and comment text build up in separate StringBuilders; GetKeyText and
 			/// GetValueText return their current contents, which may be partial if read before a
@@ -367,23 +367,22 @@ namespace SystemInventory
 			private StringBuilder valueBuilder = new StringBuilder();
 			private StringBuilder commentBuilder = new StringBuilder();
 			private ParseMode parseMode = ParseMode.Default;
-			private bool hasPendingValue;
+			private bool hasComment;
 			private bool disposed;
-			private bool allowWhitespace;
+			private bool lineContinuation;
 			/// <summary>
 			/// Starts true; the setting is reached through GetStripComments and SetStripComments.
 			/// </summary>
-			private bool keepNewlines = true;
+			private bool stripComments = true;
 			/// <summary>
-			/// ';' ends one line of settings, so several key/value pairs can sit on one physical
-			/// line.
+			/// ';' starts a comment, on a line of its own or after a value.
 			/// </summary>
-			private char[] lineSeparators = new char[1] { ';' };
+			private char[] commentMarkers = new char[1] { ';' };
 			/// <summary>
 			/// '=' splits a key from its value; SetBuffer replaces this array, so a caller can
-			/// change the splitter without touching the line separator.
+			/// change the splitter without touching the comment marker.
 			/// </summary>
-			private char[] buffer = new char[1] { '=' };
+			private char[] keySeparators = new char[1] { '=' };
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string GetKeyText()
@@ -405,7 +404,7 @@ namespace SystemInventory
 			{
 				// Returns null rather than empty text when no pending value was seen, so callers
 				// can tell "absent" from "present but blank".
-				if (!hasPendingValue)
+				if (!hasComment)
 				{
 					return null;
 				}
@@ -414,7 +413,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public int GetLineIndex()
 			{
-				return charPosition;
+				return lineIndex;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public int GetFieldIndex()
@@ -424,12 +423,12 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public bool IsQuoted()
 			{
-				return atEnd;
+				return discardComments;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetQuoted(bool value)
 			{
-				atEnd = value;
+				discardComments = value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public ParseMode GetStage()
@@ -439,22 +438,22 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public bool GetIgnoreBlank()
 			{
-				return allowWhitespace;
+				return lineContinuation;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetIgnoreBlank(bool value)
 			{
-				allowWhitespace = value;
+				lineContinuation = value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public bool GetStripComments()
 			{
-				return keepNewlines;
+				return stripComments;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetStripComments(bool value)
 			{
-				keepNewlines = value;
+				stripComments = value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public KeyValueReader(string path)

@@ -21,7 +21,7 @@ namespace SystemInventory
                 if (parseMode != ParseMode.EndOfFile && parseMode != ParseMode.Closed)
                 {
                     parseMode = ParseMode.Interactive;
-                    result = ReadQuotedString();
+                    result = ReadEntry();
                 }
 
                 return result;
@@ -106,8 +106,8 @@ namespace SystemInventory
             public char[] GetBufferCopy()
             {
                 // A copy is returned, so callers cannot change the delimiters in use.
-                char[] copy = new char[buffer.Length];
-                Array.Copy(buffer, 0, copy, 0, buffer.Length);
+                char[] copy = new char[keySeparators.Length];
+                Array.Copy(keySeparators, 0, copy, 0, keySeparators.Length);
                 return copy;
             }
 
@@ -118,7 +118,7 @@ namespace SystemInventory
                 {
                     throw new ArgumentException(App.ResourceStrings.ZZjUuhaX4(7528));
                 }
-                buffer = delimiters;
+                keySeparators = delimiters;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -147,22 +147,22 @@ namespace SystemInventory
                 valueBuilder.Remove(0, valueBuilder.Length);
                 commentBuilder.Remove(0, commentBuilder.Length);
                 readMode = EntryKind.Empty;
-                hasPendingValue = false;
+                hasComment = false;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private bool ReadQuotedString()
+            private bool ReadEntry()
             {
                 bool result = true;
                 // The character is only peeked here; each branch below decides what to consume.
-                int ch = PB9skbw2J();
+                int ch = PeekChar();
                 ClearBuffers();
 
-                if (nhh6pHkBV(ch))
+                if (IsCommentMarker(ch))
                 {
                     readMode = EntryKind.Empty;
                     ReadChar();
-                    ReadEscapeSequence();
+                    ReadComment();
                 }
                 else
                 {
@@ -171,21 +171,21 @@ namespace SystemInventory
                         case ' ':
                         case '\t':
                         case '\r':
-                            mKpSIZPZK();
-                            ReadQuotedString();
+                            SkipBlanks();
+                            ReadEntry();
                             break;
                         case '\n':
                             ReadChar();
                             break;
                         case '[':
-                            ReadArrayEnd();
+                            ReadSectionHeader();
                             break;
                         case -1:
                             parseMode = ParseMode.EndOfFile;
                             result = false;
                             break;
                         default:
-                            ReadToken();
+                            ReadSetting();
                             break;
                     }
                 }
@@ -194,14 +194,14 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ReadEscapeSequence()
+            private void ReadComment()
             {
                 int ch = -1;
-                mKpSIZPZK();
-                hasPendingValue = true;
+                SkipBlanks();
+                hasComment = true;
 
                 // The do-while also appends the line break that ends the loop, but not the end of
-                // input; the trim in FlushBuilder strips the line break.
+                // input; the trim in TrimBuilder strips the line break.
                 do
                 {
                     ch = ReadChar();
@@ -210,13 +210,13 @@ namespace SystemInventory
                         commentBuilder.Append((char)ch);
                     }
                 }
-                while (!E4i2xSUH1(ch));
+                while (!IsLineEnd(ch));
 
-                FlushBuilder(commentBuilder);
+                TrimBuilder(commentBuilder);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void FlushBuilder(StringBuilder builder)
+            private void TrimBuilder(StringBuilder builder)
             {
                 // The whole text is rebuilt trimmed; Trim(null) removes leading and trailing white
                 // space.
@@ -226,25 +226,25 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ReadToken()
+            private void ReadSetting()
             {
                 int ch = -1;
                 readMode = EntryKind.Key;
 
                 while (true)
                 {
-                    ch = PB9skbw2J();
+                    ch = PeekChar();
 
-                    if (ldG0bQpaG(ch))
+                    if (IsKeySeparator(ch))
                     {
                         break;
                     }
 
-                    if (E4i2xSUH1(ch))
+                    if (IsLineEnd(ch))
                     {
-                        // The message names buffer[0]; SetBuffer rejects empty arrays, so the
-                        // first element is always present here.
-                        throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7600) + buffer[0]);
+                        // The message names keySeparators[0]; SetBuffer rejects empty arrays, so
+                        // the first element is always present here.
+                        throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7600) + keySeparators[0]);
                     }
 
                     keyBuilder.Append((char)ReadChar());
@@ -252,26 +252,26 @@ namespace SystemInventory
 
                 // Consumes the delimiter that ended the key, so it is not part of the value.
                 ReadChar();
-                ReadStringLiteral();
-                ReadNumber();
+                ReadValue();
+                ReadRestOfLine();
                 // The key is trimmed only after the value has been read, so "key = v" gives the
                 // key "key".
-                FlushBuilder(keyBuilder);
+                TrimBuilder(keyBuilder);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ReadStringLiteral()
+            private void ReadValue()
             {
                 int ch = -1;
                 bool foundQuote = false;
                 int characters = 0;
-                mKpSIZPZK();
+                SkipBlanks();
 
                 while (true)
                 {
-                    ch = PB9skbw2J();
+                    ch = PeekChar();
 
-                    if (!fe(ch))
+                    if (!IsWhiteSpace(ch))
                     {
                         characters++;
                     }
@@ -292,12 +292,12 @@ namespace SystemInventory
                     }
 
                     // Inside an opened quote the line may not end before the closing quote.
-                    if (foundQuote && E4i2xSUH1(ch))
+                    if (foundQuote && IsLineEnd(ch))
                     {
                         throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7672));
                     }
 
-                    if (allowWhitespace && ch == '\\')
+                    if (lineContinuation && ch == '\\')
                     {
                         StringBuilder continuation = new StringBuilder();
                         continuation.Append((char)ReadChar());
@@ -305,9 +305,9 @@ namespace SystemInventory
                         // After the backslash, only characters passing this check may follow
                         // before the line break; '\r' is dropped so CRLF files join the same way
                         // as LF files.
-                        while (PB9skbw2J() != '\n' && fe(PB9skbw2J()))
+                        while (PeekChar() != '\n' && IsWhiteSpace(PeekChar()))
                         {
-                            if (PB9skbw2J() == '\r')
+                            if (PeekChar() == '\r')
                             {
                                 ReadChar();
                             }
@@ -319,7 +319,7 @@ namespace SystemInventory
 
                         // The backslash ends the line, so it and the line break are dropped and
                         // reading continues on the next line as part of the same value.
-                        if (PB9skbw2J() == '\n')
+                        if (PeekChar() == '\n')
                         {
                             ReadChar();
                             continue;
@@ -330,18 +330,18 @@ namespace SystemInventory
                         valueBuilder.Append(continuation.ToString());
 
                         // At the end of input nothing is left to append after the kept text.
-                        if (PB9skbw2J() == -1)
+                        if (PeekChar() == -1)
                         {
                             break;
                         }
                     }
 
-                    if (keepNewlines && nhh6pHkBV(ch))
+                    if (stripComments && IsCommentMarker(ch))
                     {
                         break;
                     }
 
-                    if (E4i2xSUH1(ch))
+                    if (IsLineEnd(ch))
                     {
                         break;
                     }
@@ -352,29 +352,29 @@ namespace SystemInventory
                 // Quoted values skip the trim so that spaces inside the quotes are kept.
                 if (!foundQuote)
                 {
-                    FlushBuilder(valueBuilder);
+                    TrimBuilder(valueBuilder);
                 }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ReadArrayEnd()
+            private void ReadSectionHeader()
             {
                 int ch = -1;
                 readMode = EntryKind.Section;
-                // Consumes the '['; the closing ']' is left to SkipWhitespace, which reads to the
+                // Consumes the '['; the closing ']' is left to SkipToLineEnd, which reads to the
                 // end of the line and discards anything after the header.
                 ReadChar();
 
                 while (true)
                 {
-                    ch = PB9skbw2J();
+                    ch = PeekChar();
 
                     if (ch == ']')
                     {
                         break;
                     }
 
-                    if (E4i2xSUH1(ch))
+                    if (IsLineEnd(ch))
                     {
                         throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7728));
                     }
@@ -382,29 +382,29 @@ namespace SystemInventory
                     keyBuilder.Append((char)ReadChar());
                 }
 
-                SkipWhitespace();
-                FlushBuilder(keyBuilder);
+                SkipToLineEnd();
+                TrimBuilder(keyBuilder);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ReadNumber()
+            private void ReadRestOfLine()
             {
                 // Everything left on the line after the value is consumed here.
                 int ch = ReadChar();
 
-                while (!E4i2xSUH1(ch))
+                while (!IsLineEnd(ch))
                 {
-                    if (nhh6pHkBV(ch))
+                    if (IsCommentMarker(ch))
                     {
-                        // When atEnd is set, the rest of the line is discarded instead of being
-                        // kept as a comment.
-                        if (atEnd)
+                        // When discardComments is set, the rest of the line is discarded instead of
+                        // being kept as a comment.
+                        if (discardComments)
                         {
-                            SkipWhitespace();
+                            SkipToLineEnd();
                         }
                         else
                         {
-                            ReadEscapeSequence();
+                            ReadComment();
                         }
                         return;
                     }
@@ -414,7 +414,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void SkipWhitespace()
+            private void SkipToLineEnd()
             {
                 int ch = -1;
 
@@ -422,7 +422,7 @@ namespace SystemInventory
                 {
                     ch = ReadChar();
                 }
-                while (!E4i2xSUH1(ch));
+                while (!IsLineEnd(ch));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,11 +430,11 @@ namespace SystemInventory
             {
                 int ch = reader.Read();
 
-                // charPosition counts line breaks and fieldIndex restarts at 1, so the column is
+                // lineIndex counts line breaks and fieldIndex restarts at 1, so the column is
                 // 1-based; for "ab\nc", reading 'c' leaves fieldIndex at 2.
                 if (ch == '\n')
                 {
-                    charPosition++;
+                    lineIndex++;
                     fieldIndex = 1;
                 }
                 else
@@ -446,43 +446,43 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private int PB9skbw2J()
+            private int PeekChar()
             {
                 return reader.Peek();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private bool E4i2xSUH1(int ch)
+            private bool IsLineEnd(int ch)
             {
                 return ch == '\n' || ch == -1;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private bool fe(int ch)
+            private bool IsWhiteSpace(int ch)
             {
                 return char.IsWhiteSpace((char)ch);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void mKpSIZPZK()
+            private void SkipBlanks()
             {
                 // Stops before the line break, so the caller still sees the end of the line.
-                while (PB9skbw2J() != '\n' && fe(PB9skbw2J()))
+                while (PeekChar() != '\n' && IsWhiteSpace(PeekChar()))
                 {
                     ReadChar();
                 }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private bool ldG0bQpaG(int ch)
+            private bool IsKeySeparator(int ch)
             {
-                return Array.IndexOf(buffer, (char)ch) >= 0;
+                return Array.IndexOf(keySeparators, (char)ch) >= 0;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private bool nhh6pHkBV(int ch)
+            private bool IsCommentMarker(int ch)
             {
-                return Array.IndexOf(lineSeparators, (char)ch) >= 0;
+                return Array.IndexOf(commentMarkers, (char)ch) >= 0;
             }
         }
     }
