@@ -236,7 +236,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void ApplyQuoted(object reader, bool value)
 			{
-				((KeyValueReader)reader).SetQuoted(value);
+				((KeyValueReader)reader).SetDiscardComments(value);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static EntryKind ReadModeOf(object reader)
@@ -246,7 +246,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetPendingValue(object reader)
 			{
-				return ((KeyValueReader)reader).GetPendingValue();
+				return ((KeyValueReader)reader).GetCommentText();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static int AddToList(object list, object item)
@@ -299,7 +299,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void ReadNextLine(object reader)
 			{
-				((KeyValueReader)reader).Reset2();
+				((KeyValueReader)reader).Close();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void SetStripComments(object reader, bool value)
@@ -309,12 +309,12 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void SetSeparators(object reader, object separators)
 			{
-				((KeyValueReader)reader).SetBuffer((char[])separators);
+				((KeyValueReader)reader).SetKeySeparators((char[])separators);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void SetIgnoreBlank(object reader, bool value)
 			{
-				((KeyValueReader)reader).SetIgnoreBlank(value);
+				((KeyValueReader)reader).SetLineContinuation(value);
 			}
 		}
 		internal enum EntryKind
@@ -379,8 +379,8 @@ namespace SystemInventory
 			/// </summary>
 			private char[] commentMarkers = new char[1] { ';' };
 			/// <summary>
-			/// '=' splits a key from its value; SetBuffer replaces this array, so a caller can
-			/// change the splitter without touching the comment marker.
+			/// '=' splits a key from its value; SetKeySeparators replaces this array, so a caller
+			/// can change the splitter without touching the comment marker.
 			/// </summary>
 			private char[] keySeparators = new char[1] { '=' };
 
@@ -400,9 +400,9 @@ namespace SystemInventory
 				return readMode;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public string GetPendingValue()
+			public string GetCommentText()
 			{
-				// Returns null rather than empty text when no pending value was seen, so callers
+				// Returns null rather than empty text when no comment was seen, so callers
 				// can tell "absent" from "present but blank".
 				if (!hasComment)
 				{
@@ -421,12 +421,12 @@ namespace SystemInventory
 				return fieldIndex;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool IsQuoted()
+			public bool GetDiscardComments()
 			{
 				return discardComments;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void SetQuoted(bool value)
+			public void SetDiscardComments(bool value)
 			{
 				discardComments = value;
 			}
@@ -436,12 +436,12 @@ namespace SystemInventory
 				return parseMode;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool GetIgnoreBlank()
+			public bool GetLineContinuation()
 			{
 				return lineContinuation;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void SetIgnoreBlank(bool value)
+			public void SetLineContinuation(bool value)
 			{
 				lineContinuation = value;
 			}

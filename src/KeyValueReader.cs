@@ -28,7 +28,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public bool ReadPair()
+            public bool ReadNextSection()
             {
                 bool result = false;
 
@@ -47,7 +47,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public bool TryReadValue()
+            public bool ReadNextKey()
             {
                 bool result = false;
 
@@ -73,7 +73,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void Reset2()
+            public void Close()
             {
                 ClearBuffers();
                 parseMode = ParseMode.Closed;
@@ -103,7 +103,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public char[] GetBufferCopy()
+            public char[] GetKeySeparators()
             {
                 // A copy is returned, so callers cannot change the delimiters in use.
                 char[] copy = new char[keySeparators.Length];
@@ -112,7 +112,7 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void SetBuffer(char[] delimiters)
+            public void SetKeySeparators(char[] delimiters)
             {
                 if (delimiters.Length < 1)
                 {
@@ -242,8 +242,8 @@ namespace SystemInventory
 
                     if (IsLineEnd(ch))
                     {
-                        // The message names keySeparators[0]; SetBuffer rejects empty arrays, so
-                        // the first element is always present here.
+                        // The message names keySeparators[0]; SetKeySeparators rejects empty
+                        // arrays, so the first element is always present here.
                         throw new JsonParseException(this, App.ResourceStrings.ZZjUuhaX4(7600) + keySeparators[0]);
                     }
 

@@ -25,7 +25,7 @@ namespace SystemInventory.Tests
 			Assert.Equal(kind, reader.GetReadMode());
 			Assert.Equal(key, reader.GetKeyText());
 			Assert.Equal(value, reader.GetValueText());
-			Assert.Equal(comment, reader.GetPendingValue());
+			Assert.Equal(comment, reader.GetCommentText());
 		}
 
 		[Fact]
@@ -47,32 +47,32 @@ namespace SystemInventory.Tests
 		public void ReadPairAndTryReadValueWalkSections()
 		{
 			AesCipher.KeyValueReader reader = Reader(Text);
-			Assert.True(reader.ReadPair());
+			Assert.True(reader.ReadNextSection());
 			Assert.Equal("first", reader.GetKeyText());
-			Assert.True(reader.TryReadValue());
+			Assert.True(reader.ReadNextKey());
 			Assert.Equal("key", reader.GetKeyText());
-			Assert.True(reader.TryReadValue());
+			Assert.True(reader.ReadNextKey());
 			Assert.Equal("quoted", reader.GetKeyText());
-			Assert.False(reader.TryReadValue());
+			Assert.False(reader.ReadNextKey());
 			Assert.Equal("second", reader.GetKeyText());
-			Assert.False(reader.ReadPair());
+			Assert.False(reader.ReadNextSection());
 		}
 
 		[Fact]
 		public void OptionsChangeHowLinesAreRead()
 		{
 			AesCipher.KeyValueReader reader = Reader("a = one \\\n two\nb = x;y\nc: z\n");
-			reader.SetIgnoreBlank(true);
+			reader.SetLineContinuation(true);
 			Next(reader, EntryKind.Key, "a", "one  two", null);
 			reader.SetStripComments(false);
 			Next(reader, EntryKind.Key, "b", "x;y", null);
-			reader.SetBuffer(new[] { ':' });
+			reader.SetKeySeparators(new[] { ':' });
 			Next(reader, EntryKind.Key, "c", "z", null);
-			Assert.Throws<ArgumentException>(() => reader.SetBuffer(new char[0]));
+			Assert.Throws<ArgumentException>(() => reader.SetKeySeparators(new char[0]));
 			reader = Reader("a = 1 ; dropped\n");
-			reader.SetQuoted(true);
+			reader.SetDiscardComments(true);
 			Next(reader, EntryKind.Key, "a", "1", null);
-			reader.Reset2();
+			reader.Close();
 			Assert.False(reader.ReadNext());
 		}
 
