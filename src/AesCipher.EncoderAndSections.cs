@@ -487,13 +487,13 @@ namespace SystemInventory
 			}
 
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			public string BasePath()
+			public string Name()
 			{
 				return name;
 			}
 
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			public string DefaultValue()
+			public string Comment()
 			{
 				return comment;
 			}
@@ -505,7 +505,7 @@ namespace SystemInventory
 			}
 
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			public int Count2()
+			public int Count()
 			{
 				return ((EntryTable)entries).Count;
 			}
@@ -517,7 +517,7 @@ namespace SystemInventory
 			}
 
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			public void AddWithGeneratedKey(string comment)
+			public void AddComment(string comment)
 			{
 				// A new object is a key no setting can have, so the comment never replaces one.
 				((EntryTable)entries).Add(new object(), new SettingEntry(null, null, comment));
@@ -552,12 +552,12 @@ namespace SystemInventory
 				return name;
 			}
 
-			public string Value3()
+			public string Value()
 			{
 				return value;
 			}
 
-			public string Fallback()
+			public string Comment()
 			{
 				return comment;
 			}

@@ -66,8 +66,8 @@ namespace SystemInventory
 				{
 					throw new ArgumentException(ResourceStrings.ZZjUuhaX4(7800));
 				}
-				// The key stored for an entry is its BasePath(), so RemoveEntry and the string
-				// indexer must be given that same path text to find it again.
+				// The key stored for an entry is its Name(), so RemoveEntry and the string
+				// indexer must be given that same name to find it again.
 				AddPair(table, GetEntryKey(entry), entry);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -136,7 +136,7 @@ namespace SystemInventory
 			{
 				// Same key rule as ArchiveWriter.GetEntryKey, so entries written and entries
 				// looked up agree on one key.
-				return ((ReportSection)entry).BasePath();
+				return ((ReportSection)entry).Name();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void AddPair(object source, object key, object value)
@@ -169,17 +169,17 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryKey(object entry)
 			{
-				return ((ReportSection)entry).BasePath();
+				return ((ReportSection)entry).Name();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryValue(object entry)
 			{
-				return ((ReportSection)entry).DefaultValue();
+				return ((ReportSection)entry).Comment();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void WriteSetting(object writer, object key, object value)
 			{
-				((ISettingWriter)writer).qhkgm7B2R((string)key, (string)value);
+				((ISettingWriter)writer).WriteSetting((string)key, (string)value);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryByIndex(object entry, int index)
@@ -199,22 +199,22 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetSourceEntries(object source)
 			{
-				return ((ISettingSource)source).Value3();
+				return ((ISettingSource)source).Value();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetSourceName(object source)
 			{
-				return ((ISettingSource)source).Fallback();
+				return ((ISettingSource)source).Comment();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void WriteRow(object writer, object first, object second, object third)
 			{
-				((ISettingWriter)writer).AtcPekmuH((string)first, (string)second, (string)third);
+				((ISettingWriter)writer).WriteRow((string)first, (string)second, (string)third);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static int GetEntryCount(object entry)
 			{
-				return ((ReportSection)entry).Count2();
+				return ((ReportSection)entry).Count();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static int GetCollectionCount(object collection)
@@ -226,7 +226,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void FlushWriter(object writer)
 			{
-				((ISettingWriter)writer).HnmHBQsN3();
+				((ISettingWriter)writer).Flush();
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void CloseWriter(object writer)
@@ -257,7 +257,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void SetEntryKey(object entry, object value)
 			{
-				((ReportSection)entry).AddWithGeneratedKey((string)value);
+				((ReportSection)entry).AddComment((string)value);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetKeyText(object reader)
@@ -267,7 +267,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetEntryByName(object collection, object name)
 			{
-				// Lookup goes through the string indexer, so the name must match the BasePath()
+				// Lookup goes through the string indexer, so the name must match the Name()
 				// key the entry was added under.
 				return ((SettingCollection)collection)[(string)name];
 			}
@@ -335,14 +335,14 @@ namespace SystemInventory
 		{
 			EntryKind Kind();
 			string Name();
-			string Value3();
-			string Fallback();
+			string Value();
+			string Comment();
 		}
 		internal interface ISettingWriter
 		{
-			void qhkgm7B2R(string key, string value);
-			void AtcPekmuH(string key, string value, string comment);
-			void HnmHBQsN3();
+			void WriteSetting(string key, string value);
+			void WriteRow(string key, string value, string comment);
+			void Flush();
 		}
 		internal partial class KeyValueReader : IDisposable
 		{
