@@ -29,29 +29,27 @@ namespace SystemInventory
                 this.location = reader;
                 this.details = message;
             }
-            protected JsonParseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+            private JsonParseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
             {
                 Initialize();
             }
             public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             {
                 base.GetObjectData(info, context);
-                // The line and field indexes are serialized only when location is set.
-                // GetPayloadLength stores the reader's line index and GetPayloadCode its field
-                // index.
+                // The reader's line and field indexes are serialized only when location is set.
                 if (this.location != null)
                 {
-                    AddIntValue(info, App.ResourceStrings.ZZjUuhaX4(7476), GetPayloadLength(this.location));
-                    AddIntValue(info, App.ResourceStrings.ZZjUuhaX4(7500), GetPayloadCode(this.location));
+                    AddIntValue(info, App.ResourceStrings.ZZjUuhaX4(7476), GetLineIndex(this.location));
+                    AddIntValue(info, App.ResourceStrings.ZZjUuhaX4(7500), GetFieldIndex(this.location));
                 }
             }
-            internal static int GetPayloadCode(object reader)
+            internal static int GetFieldIndex(object reader)
             {
                 // Any object other than a KeyValueReader throws InvalidCastException here.
                 return ((AesCipher.KeyValueReader)reader).GetFieldIndex();
             }
 
-            internal static int GetPayloadLength(object reader)
+            internal static int GetLineIndex(object reader)
             {
                 return ((AesCipher.KeyValueReader)reader).GetLineIndex();
             }
@@ -140,13 +138,11 @@ namespace SystemInventory
                 }
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            [System.Runtime.CompilerServices.SpecialName]
             public object ValueAt(int index)
             {
                 return ((System.Collections.DictionaryEntry)this.order[index]).Value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            [System.Runtime.CompilerServices.SpecialName]
             public void SetValueAt(int index, object value)
             {
                 System.Collections.DictionaryEntry o;
@@ -261,12 +257,12 @@ namespace SystemInventory
                 this.table.CopyTo(array, index);
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            public void CopyTo2(System.Collections.DictionaryEntry[] array, int index)
+            public void CopyTo(System.Collections.DictionaryEntry[] array, int index)
             {
                 this.table.CopyTo(array, index);
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            public void Insert2(int index, object key, object value)
+            public void Insert(int index, object key, object value)
             {
                 if (index > this.Count)
                 {
@@ -304,7 +300,7 @@ namespace SystemInventory
                 this.order.RemoveAt(index);
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            public System.Collections.IEnumerator GetEnumerator2()
+            public System.Collections.IEnumerator GetEnumerator()
             {
                 // The enumerator receives the ordered list, not the hashtable.
                 return new AesCipher.ArrayListDictionaryEnumerator(this.order);

@@ -161,7 +161,7 @@ namespace SystemInventory
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object GetPairEnumerator(object source)
 			{
-				return ((EntryTable)source).GetEnumerator2();
+				return ((EntryTable)source).GetEnumerator();
 			}
 		}
 		internal sealed partial class ArchiveWriter

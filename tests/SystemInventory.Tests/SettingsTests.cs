@@ -132,7 +132,7 @@ namespace SystemInventory.Tests
 			AesCipher.EntryTable table = new AesCipher.EntryTable();
 			table.Add("a", 1);
 			table.Add("c", 3);
-			table.Insert2(1, "b", 2);
+			table.Insert(1, "b", 2);
 			table["d"] = 4;
 			table["a"] = 10;
 			table.SetValueAt(1, 20);
@@ -144,9 +144,9 @@ namespace SystemInventory.Tests
 			Assert.Equal(new object[] { "b", "d" }, table.Keys.Cast<object>());
 			Assert.Equal(4, table.ValueAt(1));
 			Assert.Throws<ArgumentOutOfRangeException>(() => table.SetValueAt(2, 0));
-			Assert.Throws<ArgumentOutOfRangeException>(() => table.Insert2(3, "e", 5));
+			Assert.Throws<ArgumentOutOfRangeException>(() => table.Insert(3, "e", 5));
 			Assert.Throws<ArgumentOutOfRangeException>(() => table.RemoveAt(2));
-			IEnumerator entries = table.GetEnumerator2();
+			IEnumerator entries = table.GetEnumerator();
 			Assert.Throws<InvalidOperationException>(() => entries.Current);
 			Assert.True(entries.MoveNext());
 			Assert.Equal("b", ((DictionaryEntry)entries.Current).Key);
