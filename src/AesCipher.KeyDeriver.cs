@@ -23,7 +23,7 @@ namespace SystemInventory
                     throw new ArgumentException(App.ResourceStrings.ZZjUuhaX4(5906));
                 }
 
-                if (g0HVHkAJ8r9ZeZZ2kaU(bufferSeven, null))
+                if (AreSame(bufferSeven, null))
                 {
                     throw new ArgumentException(App.ResourceStrings.ZZjUuhaX4(5978));
                 }
@@ -31,7 +31,7 @@ namespace SystemInventory
                 value = new PaddedBlock(data);
                 // Input whose value fails the comparison against pendingKey is rejected before the
                 // private-key operation.
-                if (kerbmYAzirDPjuG1mu5(value, pendingKey))
+                if (IsAtLeast(value, pendingKey))
                 {
                     throw new ArgumentException(App.ResourceStrings.ZZjUuhaX4(6020));
                 }
@@ -51,17 +51,17 @@ namespace SystemInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             public bool IsPaddingValid()
             {
-                PaddedBlock product = (PaddedBlock)aLDUsGFeBOAhiUfJqUf(bufferTwo, bufferThree);
-                if (aHyMN3Fyx8tSvmwbPsc(product, pendingKey))
+                PaddedBlock product = (PaddedBlock)Multiply(bufferTwo, bufferThree);
+                if (AreDifferent(product, pendingKey))
                 {
                     return false;
                 }
 
-                PaddedBlock first = (PaddedBlock)Y0MnmVFA5DoCDAKsh0I(bufferTwo, TTeKYZF0VnW2UjbLR1f(1));
-                PaddedBlock second = (PaddedBlock)Y0MnmVFA5DoCDAKsh0I(bufferThree, TTeKYZF0VnW2UjbLR1f(1));
-                PaddedBlock totient = (PaddedBlock)aLDUsGFeBOAhiUfJqUf(first, second);
-                PaddedBlock divisor = (PaddedBlock)aCRFxCFFWcAawnipqVk(bufferOne, totient);
-                if (HMHMXNF7HEjkxHjUVl0(divisor, 1u))
+                PaddedBlock first = (PaddedBlock)Subtract(bufferTwo, FromInt(1));
+                PaddedBlock second = (PaddedBlock)Subtract(bufferThree, FromInt(1));
+                PaddedBlock totient = (PaddedBlock)Multiply(first, second);
+                PaddedBlock divisor = (PaddedBlock)GreatestCommonDivisor(bufferOne, totient);
+                if (DiffersFrom(divisor, 1u))
                 {
                     return false;
                 }
@@ -100,7 +100,7 @@ namespace SystemInventory
                 block[1] = 2;
                 filler = new byte[fillLength];
                 random = new RNGCryptoServiceProvider();
-                EyOhBRFiJhwBKIkwDko(random, filler);
+                FillRandom(random, filler);
                 random.Dispose();
                 // Filler bytes must be non-zero, or Unpad would take the first zero as the
                 // separator.
@@ -117,10 +117,10 @@ namespace SystemInventory
                     }
                 }
 
-                RpyYpEFTGRlXA8MT4ZW(filler, 0, block, 2, fillLength);
+                CopyArray(filler, 0, block, 2, fillLength);
                 // The zero separator marks where the data starts.
                 block[fillLength + 2] = 0;
-                RpyYpEFTGRlXA8MT4ZW(data, 0, block, fillLength + 3, dataLength);
+                CopyArray(data, 0, block, fillLength + 3, dataLength);
                 return rwhH6rIYb(block);
             }
 
@@ -162,7 +162,7 @@ namespace SystemInventory
                 index++;
                 count = length - index;
                 result = new byte[count];
-                RpyYpEFTGRlXA8MT4ZW(decrypted, index, result, 0, count);
+                CopyArray(decrypted, index, result, 0, count);
                 return result;
             }
 
@@ -175,11 +175,11 @@ namespace SystemInventory
             {
                 PaddingMode mode;
 
-                if (Gp9F15F9vGH9VbnYcKW(name, dl(App.ResourceStrings.ZZjUuhaX4(6322)), true) == 0)
+                if (CompareText(name, dl(App.ResourceStrings.ZZjUuhaX4(6322)), true) == 0)
                 {
                     mode = PaddingMode.Md5;
                 }
-                else if (Gp9F15F9vGH9VbnYcKW(name, dl(App.ResourceStrings.ZZjUuhaX4(6332)), true) == 0)
+                else if (CompareText(name, dl(App.ResourceStrings.ZZjUuhaX4(6332)), true) == 0)
                 {
                     mode = PaddingMode.Sha1;
                 }
@@ -260,21 +260,21 @@ namespace SystemInventory
                 switch (mode)
                 {
                     case PaddingMode.None:
-                        RpyYpEFTGRlXA8MT4ZW(hash, 0, block, fillLength + 3, hashLength);
+                        CopyArray(hash, 0, block, fillLength + 3, hashLength);
                         break;
                     case PaddingMode.Sha1:
-                        RpyYpEFTGRlXA8MT4ZW(encryptionPrefix, 0, block, fillLength + 3, 15);
-                        RpyYpEFTGRlXA8MT4ZW(hash, 0, block, fillLength + 3 + 15, hashLength);
+                        CopyArray(encryptionPrefix, 0, block, fillLength + 3, 15);
+                        CopyArray(hash, 0, block, fillLength + 3 + 15, hashLength);
                         break;
                     case PaddingMode.Md2:
                     case PaddingMode.Md4:
                     case PaddingMode.Md5:
-                        RpyYpEFTGRlXA8MT4ZW(signaturePrefix, 0, block, fillLength + 3, 18);
+                        CopyArray(signaturePrefix, 0, block, fillLength + 3, 18);
                         // One shared 18-byte prefix serves MD2, MD4 and MD5. The byte at offset 13
                         // is overwritten with the mode's numeric value, so the enum values must
                         // match the algorithm identifier bytes expected there.
                         block[fillLength + 3 + 13] = (byte)mode;
-                        RpyYpEFTGRlXA8MT4ZW(hash, 0, block, fillLength + 3 + 18, hashLength);
+                        CopyArray(hash, 0, block, fillLength + 3 + 18, hashLength);
                         break;
                 }
 
@@ -545,13 +545,13 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool g0HVHkAJ8r9ZeZZ2kaU(object a, object b)
+            internal static bool AreSame(object a, object b)
             {
                 return ReferenceEquals(a, b);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool kerbmYAzirDPjuG1mu5(object a, object b)
+            internal static bool IsAtLeast(object a, object b)
             {
                 return ((PaddedBlock)a).Value >= ((PaddedBlock)b).Value;
             }
@@ -569,55 +569,55 @@ namespace SystemInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object aLDUsGFeBOAhiUfJqUf(object a, object b)
+            internal static object Multiply(object a, object b)
             {
                 return new PaddedBlock(((PaddedBlock)a).Value * ((PaddedBlock)b).Value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool aHyMN3Fyx8tSvmwbPsc(object a, object b)
+            internal static bool AreDifferent(object a, object b)
             {
                 return ((PaddedBlock)a).Value != ((PaddedBlock)b).Value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object Y0MnmVFA5DoCDAKsh0I(object a, object b)
+            internal static object Subtract(object a, object b)
             {
                 return new PaddedBlock(((PaddedBlock)a).Value - ((PaddedBlock)b).Value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object TTeKYZF0VnW2UjbLR1f(int value)
+            internal static object FromInt(int value)
             {
                 return new PaddedBlock(new BigInteger(value));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object aCRFxCFFWcAawnipqVk(object a, object b)
+            internal static object GreatestCommonDivisor(object a, object b)
             {
                 return new PaddedBlock(BigInteger.GreatestCommonDivisor(((PaddedBlock)a).Value, ((PaddedBlock)b).Value));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool HMHMXNF7HEjkxHjUVl0(object a, uint b)
+            internal static bool DiffersFrom(object a, uint b)
             {
                 return ((PaddedBlock)a).Value != b;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void EyOhBRFiJhwBKIkwDko(object random, object buffer)
+            internal static void FillRandom(object random, object buffer)
             {
                 ((RandomNumberGenerator)random).GetBytes((byte[])buffer);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void RpyYpEFTGRlXA8MT4ZW(object source, int sourceIndex, object destination, int destinationIndex, int length)
+            internal static void CopyArray(object source, int sourceIndex, object destination, int destinationIndex, int length)
             {
                 Array.Copy((Array)source, sourceIndex, (Array)destination, destinationIndex, length);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static int Gp9F15F9vGH9VbnYcKW(object a, object b, bool ignoreCase)
+            internal static int CompareText(object a, object b, bool ignoreCase)
             {
                 return string.Compare((string)a, (string)b, ignoreCase);
             }
