@@ -15,14 +15,12 @@ namespace SystemInventory
         internal object auxText;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public byte[] EncryptOrDecrypt(MemoryStream input, byte[] key, bool useSecondaryIv)
+        public byte[] DecryptToBytes(MemoryStream input, byte[] key, bool useSecondaryIv)
         {
             try
             {
                 string ivText = (string)this.primaryIv;
-                if (useSecondaryIv == true) ivText = (string)this.secondaryIv;
-
-                byte[] keyBytes = key;
+                if (useSecondaryIv) ivText = (string)this.secondaryIv;
 
                 byte[] ivBytes = new byte[ivText.Length];
                 for (int i = 0; i < ivText.Length; i++)
@@ -32,7 +30,7 @@ namespace SystemInventory
 
                 RijndaelManaged rijndael = new RijndaelManaged();
                 rijndael.Mode = CipherMode.CBC;
-                ICryptoTransform transform = rijndael.CreateDecryptor(keyBytes, ivBytes);
+                ICryptoTransform transform = rijndael.CreateDecryptor(key, ivBytes);
 
                 MemoryStream output = new MemoryStream();
                 CryptoStream cryptoStream = new CryptoStream(output, transform, CryptoStreamMode.Write);
@@ -63,7 +61,6 @@ namespace SystemInventory
             try
             {
                 string ivText = (string)this.primaryIv;
-                byte[] data = input;
 
                 byte[] ivBytes = new byte[ivText.Length];
                 for (int i = 0; i < ivText.Length; i++)
@@ -78,7 +75,7 @@ namespace SystemInventory
                 MemoryStream output = new MemoryStream();
                 CryptoStream cryptoStream = new CryptoStream(output, transform, CryptoStreamMode.Write);
 
-                cryptoStream.Write(data, 0, data.Length);
+                cryptoStream.Write(input, 0, input.Length);
                 cryptoStream.FlushFinalBlock();
 
                 byte[] result = output.ToArray();
@@ -143,7 +140,7 @@ namespace SystemInventory
             {
                 string keyString = null;
                 string ivString = null;
-                if (useAuxiliary == true)
+                if (useAuxiliary)
                 {
                     keyString = (string)this.auxText;
                     ivString = (string)this.secondaryIv;
@@ -181,9 +178,7 @@ namespace SystemInventory
                 output.Close();
                 cryptoStream.Close();
 
-                MemoryStream result = output;
-
-                return result;
+                return output;
             }
             catch
             {

@@ -31,14 +31,14 @@ namespace SystemInventory.Tests
 			using (Aes aes = Aes.Create())
 			{
 				aes.Key = key;
-				Assert.Equal(Data, cipher.EncryptOrDecrypt(new MemoryStream(aes.EncryptCbc(Data, secondaryIv)), key, true));
+				Assert.Equal(Data, cipher.DecryptToBytes(new MemoryStream(aes.EncryptCbc(Data, secondaryIv)), key, true));
 				aes.Key = Encoding.ASCII.GetBytes(new string('x', 16));
 				Assert.Equal(Data, cipher.TransformStream(new MemoryStream(aes.EncryptCbc(Data, secondaryIv)), true).ToArray());
 			}
 			byte[] wrongKey = new byte[5];
 			Assert.Null(cipher.EncryptBytes(Data, wrongKey));
 			Assert.Null(cipher.DecryptToBytes(new MemoryStream(new byte[16]), wrongKey));
-			Assert.Null(cipher.EncryptOrDecrypt(new MemoryStream(new byte[16]), wrongKey, false));
+			Assert.Null(cipher.DecryptToBytes(new MemoryStream(new byte[16]), wrongKey, false));
 			cipher.keyText = "short";
 			Assert.Null(cipher.TransformStream(new MemoryStream(new byte[16]), false));
 		}
