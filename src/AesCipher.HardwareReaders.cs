@@ -1,5 +1,4 @@
 using System;
-using System;
 using System.Management;
 using ml=System.Management.ManagementClass;
 using mo=System.Management.ManagementObject;

@@ -12,10 +12,7 @@ namespace SystemInventory
     /// <summary>
     /// Joins the selected components with a separator placed only between non-empty parts. When
     /// gate 40 is off, the first and second components are skipped and the third is forced on, so
-    /// the result never depends on the flags alone. Returns null only when the gate is on... no:
-    /// returns null when the gate is off is impossible because the third part is always appended
-    /// then; it is null only if the gate is on is also impossible, since text starts as empty
-    /// there.
+    /// the result never depends on the flags alone.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static string BuildPrimaryKey(bool useFirst, bool useSecond, bool useThird, bool useFourth)
@@ -53,7 +50,7 @@ namespace SystemInventory
     }
 
     /// <summary>
-    /// Same layout as BuildPrimaryKey but uses its own gate and separators, and GetExtraComponent
+    /// Same layout as BuildPrimaryKey but uses its own gate and separators, and QueryWmiIdentifier
     /// as the fourth part, so the two keys differ even with identical flags.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
