@@ -145,7 +145,6 @@ namespace SystemInventory
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             public void SetValueAt(int index, object value)
             {
-                System.Collections.DictionaryEntry o;
                 // Both bounds are checked before the list is read, so an invalid index throws here
                 // with this message.
                 if (index < 0 || index >= this.Count)
@@ -153,8 +152,7 @@ namespace SystemInventory
                     throw new System.ArgumentOutOfRangeException(
                         App.ResourceStrings.ZZjUuhaX4(8142));
                 }
-                o = ((System.Collections.DictionaryEntry)this.order[index]);
-                System.Object key = o.Key;
+                object key = ((System.Collections.DictionaryEntry)this.order[index]).Key;
 
                 // Only the value changes; the key and its position stay. With entries a, b, c,
                 // SetValueAt(1, x) keeps the order a, b, c and gives b the value x.
@@ -214,8 +212,8 @@ namespace SystemInventory
                     System.Collections.ArrayList array = new System.Collections.ArrayList();
                     for (int i = 0; i < this.order.Count; i++)
                     {
-                        System.Collections.DictionaryEntry c = (System.Collections.DictionaryEntry)this.order[i];
-                        array.Add(c.Value);
+                        System.Collections.DictionaryEntry entry = (System.Collections.DictionaryEntry)this.order[i];
+                        array.Add(entry.Value);
                     }
                     return array;
                 }
@@ -320,11 +318,11 @@ namespace SystemInventory
             {
                 for (int i = 0; i < this.order.Count; ++i)
                 {
-                    System.Collections.DictionaryEntry o = (System.Collections.DictionaryEntry)this.order[i];
+                    System.Collections.DictionaryEntry entry = (System.Collections.DictionaryEntry)this.order[i];
                     // Matching uses Equals on each stored key in turn, so finding a position takes
                     // time in proportion to Count. Stored keys are never null, because
                     // Hashtable.Add rejects a null key before the entry reaches the list.
-                    if (o.Key.Equals(key))
+                    if (entry.Key.Equals(key))
                     {
                         return i;
                     }
